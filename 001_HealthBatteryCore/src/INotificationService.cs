@@ -1,0 +1,13 @@
+namespace HealthBattery.Core
+{
+    /// <summary>
+    /// Sends the empty and full battery notifications and schedules or cancels the empty one.
+    /// </summary>
+    public interface INotificationService
+    {
+        void SendOnBatteryEmptyNotification();
+        void SendOnBatteryFullNotification();
+        void ScheduleEmptyBatteryNotification();
+        void CancelEmptyBatteryNotification();
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Linq;
+using Cirrious.CrossCore;
+using Cirrious.MvvmCross.Droid.Views;
+using Cirrious.MvvmCross.ViewModels;
+using Cirrious.MvvmCross.Views;
+using HealthBattery.Core;
+using HealthBattery.Core.ViewModels.Interfaces;
+using HealthBattery.Droid.Views;
+
+namespace HealthBattery.Droid.Helpers
+{
+    public class NavigationViewPresenter : MvxAndroidViewPresenter
+    {
+        public override void Show(MvxViewModelRequest request)
+        {
+            // Interface or abstract view model types are swapped for a concrete implementation
+            // before choosing a view.
+            request.ViewModelType = GetInterfaceType(request.ViewModelType);
+
+            var interfaces = request.ViewModelType.GetInterfaces();
+
+            // View models marked for menu or secondary navigation are shown inside the slide menu,
+            // not as separate activities.
+            if (interfaces.Contains(typeof(IMenueNavigation)) || interfaces.Contains(typeof(ISecondaryNavigation)))
+            {
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push,
+                                                 typeof (SlideMenuView), false, request.ViewModelType, request);
+                // This return skips the GC.Collect at the end of the method, so only the base.Show
+                // path collects.
+                return;
+            }
+
+            else
+            {
+                base.Show(request);
+            }
+
+            GC.Collect();
+        }
+
+        public override void ChangePresentation(MvxPresentationHint hint)
+        {
+            //für standard ActionBar Navigation requests
+            var mainType = Mvx.Resolve<SlideMenuView>().GetType();
+
+            // Hints are checked in order; a hint that matches none of these types only triggers
+            // the collection at the end.
+            if (hint is ReplacePresentationParamHint)
+            {
+                var presentationParamHint = (ReplacePresentationParamHint) hint;
+
+                presentationParamHint.Type = GetInterfaceType(presentationParamHint.Type);
+
+                // This request is built but never passed on; the push below gets null for the view
+                // model type and the request.
+                var request = new MvxViewModelRequest(presentationParamHint.Type,
+                                                      new MvxBundle(presentationParamHint.NavigationParameters), null,
+                                                      null);
+
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
+                                                 null, null, null);
+            }
+            else if (hint is ReplacePresentationHint)
+            {
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Replace, mainType, false,
+                                                 GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType()),
+                                                 null);
+            }
+            else if (hint is PopRootPresentationHint)
+            {
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.PopRoot, mainType, false);
+            }
+            else if (hint is LogoutHint)
+            {
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.PopRoot, mainType, false);
+            }
+            else if (hint is PopToPresentationHint)
+            {
+                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.PopTo, mainType, false,
+                                                 GetInterfaceType((hint as PopToPresentationHint).GetViewModelType()),
+                                                 null);
+            }
+            /*hint falls der gegenüberliegende Back-Pfeil (auf ActionBar) gedrückt wurde*/
+            else if (hint is MvxClosePresentationHint)
+            {
+                // Closing a menu or secondary view model pops the slide menu stack; any other view
+                // model is closed by MvvmCross itself.
+                if ((hint as MvxClosePresentationHint).ViewModelToClose
+                                                      .GetType()
+                                                      .GetInterfaces()
+                                                      .Contains(typeof (ISecondaryNavigation)) ||
+                    (hint as MvxClosePresentationHint).ViewModelToClose
+                                                      .GetType()
+                                                      .GetInterfaces()
+                                                      .Contains(typeof (IMenueNavigation)))
+                {
+                    SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Pop, mainType, false);
+                }
+                else
+                {
+                    base.ChangePresentation(hint);
+                }
+            }
+
+            GC.Collect();
+        }
+
+        private Type GetInterfaceType(Type viewModelType)
+        {
+            if (viewModelType.IsInterface || viewModelType.IsAbstract)
+            {
+                // Looks for implementations only in assemblies whose name contains "LT.".
+                var types = AppDomain.CurrentDomain.GetAssemblies()
+                                     .Where(x => x.FullName.Contains("LT.")).SelectMany(s => s.GetTypes()).ToList();
+                var result = types.Where(p => (viewModelType.IsAssignableFrom(p) && !p.IsInterface)).ToList();
+                if (result.Any())
+                {
+                    // When several classes implement the type, the first one in assembly and type
+                    // order is used, so that order decides the choice.
+                    return result.First();
+                }
+            }
+            // Concrete types, and abstract types with no implementation found, are returned
+            // unchanged.
+            return viewModelType;
+        }
+    }
+}
