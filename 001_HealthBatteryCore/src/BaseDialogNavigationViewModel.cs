@@ -4,6 +4,7 @@ using HealthBattery.Core.Resources;
 using HealthBattery.Core.ViewModels.Interfaces;
 using System.Linq;
 using System.Threading.Tasks;
+using Dialogs = HealthBattery.Core.ViewModels.Dialogs;
 
 namespace HealthBattery.Core
 {

@@ -1,7 +1,6 @@
 using System;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
-using HealthBattery.Core.Services;
 using HealthBattery.Core.Services.Interfaces;
 using Cirrious.MvvmCross.Plugins.Messenger;
 

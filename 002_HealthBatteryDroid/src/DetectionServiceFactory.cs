@@ -1,6 +1,8 @@
 using System;
 using Android.App;
 using Android.Content;
+using Cirrious.CrossCore;
+using Cirrious.MvvmCross.Plugins.Messenger;
 using HealthBattery.Core;
 using HealthBattery.Core.Services.Interfaces;
 
@@ -9,6 +11,8 @@ namespace HealthBattery.Droid
     public partial class DetectionServiceFactory : IMovementDetectionService
     {
         private Context _context;
+        private bool _isWaitingForSnoozeNotification;
+        private DateTime? _scheduledSnoozeTime;
 
         public DetectionServiceFactory()
         {
@@ -32,6 +36,14 @@ namespace HealthBattery.Droid
             return false;
         }
 
+        /// <summary>
+        /// The service holds the stored level just above zero while the battery is empty.
+        /// </summary>
+        public bool IsBatteryEmpty()
+        {
+            return AppSettings.GetBatteryLevel() <= 0.01;
+        }
+
         public void Start()
         {
             _context.StartService(new Intent(_context, typeof(MovementDetectionServiceDroid))); 
@@ -51,6 +63,8 @@ namespace HealthBattery.Droid
             var intent = new Intent(_context, typeof(MovementDetectionServiceDroid));
             intent.SetAction(MovementDetectionServiceDroid.ACTION_SKIP);
             _context.StartService(intent);
+            _isWaitingForSnoozeNotification = false;
+            _scheduledSnoozeTime = null;
         }
 
         public void Snooze()
@@ -58,6 +72,8 @@ namespace HealthBattery.Droid
             var intent = new Intent(_context, typeof(MovementDetectionServiceDroid));
             intent.SetAction(MovementDetectionServiceDroid.ACTION_SNOOZE);
             _context.StartService(intent);
+            _scheduledSnoozeTime = DateTime.Now.AddMilliseconds(AppSettings.GetSnoozeTime());
+            _isWaitingForSnoozeNotification = true;
         }
 
         public void InstantFullCharge()
@@ -69,6 +85,30 @@ namespace HealthBattery.Droid
 
         public void SetActionsStatus(bool status)
         {
+        }
+
+        /// <summary>
+        /// Snooze shows only while the stored visibility flag still allows it.
+        /// </summary>
+        public void SetActionsStatus(bool isSnoozeVisible, bool isSkipVisible, bool isChargeVisible)
+        {
+            var isSnooze = isSnoozeVisible && AppSettings.IsSnoozeVisible();
+            Mvx.Resolve<IMvxMessenger>().Publish(new ActionsStatusMessage(this, isSnooze, isSkipVisible, isChargeVisible));
+        }
+
+        public bool IsWaitingForSnoozeNotification()
+        {
+            return _isWaitingForSnoozeNotification;
+        }
+
+        public void SetWaitingForSnoozeNotification(bool isWaiting)
+        {
+            _isWaitingForSnoozeNotification = isWaiting;
+        }
+
+        public bool IsSnoozeReady()
+        {
+            return _scheduledSnoozeTime.HasValue && DateTime.Now > _scheduledSnoozeTime.Value;
         }
 
         public void ReInit()

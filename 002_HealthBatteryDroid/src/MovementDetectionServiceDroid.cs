@@ -79,13 +79,42 @@ namespace HealthBattery.Droid
         [Obsolete("deprecated")]
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            // Only the stop action is handled here; starts with no action, or with skip, snooze,
-            // full charge or reinit actions, fall through to the base result.
-            if (intent != null && intent.Action == ACTION_STOP_SERVICE)
+            // A plain start starts detection, each action runs its method, and the stop action
+            // stops detection and the service.
+            var action = intent == null ? null : intent.Action;
+            if (action == ACTION_STOP_SERVICE)
             {
                 Stop();
+                StopSelf();
+            }
+            else if (action == ACTION_SKIP)
+            {
+                Skip();
+            }
+            else if (action == ACTION_SNOOZE)
+            {
+                Snooze();
+            }
+            else if (action == ACTION_FULL_CHARGE)
+            {
+                InstantFullCharge();
+            }
+            else if (action == ACTION_REINIT)
+            {
+                ReInit();
+            }
+            else if (!_isServiceRunning)
+            {
+                Start();
             }
             return base.OnStartCommand(intent, flags, startId);
+        }
+
+        public override void OnDestroy()
+        {
+            // StopService ends detection as well as the service.
+            Stop();
+            base.OnDestroy();
         }
 
         public bool IsServiceRunning()
@@ -233,6 +262,7 @@ namespace HealthBattery.Droid
             {
                 _bottomThresholdOvercome = true;
                 AppSettings.SetSnoozeCount(0);
+                SetSnoozeVisibility(true);
                 _notificationService.CancelEmptyBatteryNotification();
             }
             if (!_topThresholdOvercome && battLvl < (100 - AppSettings.GetThreshold()))
@@ -333,12 +363,18 @@ namespace HealthBattery.Droid
             _movementDetector.ReInit(ACCELERATOR_SPEED, ACCELERATOR_THRESHOLD);
         }
 
+        /// <summary>
+        /// Shows or hides the snooze, skip and charge actions; snooze shows only while its stored
+        /// visibility flag allows it.
+        /// </summary>
         public void SetActionsStatus(bool value)
         {
+            _messenger.Publish(new ActionsStatusMessage(this, value && AppSettings.IsSnoozeVisible(), value, value));
         }
 
         public void SetSnoozeVisibility(bool value)
         {
+            AppSettings.SetSnoozeVisible(value);
         }
 
 	    public void AddBattery(double value)

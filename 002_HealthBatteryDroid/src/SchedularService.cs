@@ -144,6 +144,29 @@ namespace HealthBattery.Droid
 			StartServiceIfNeed();
 		}
 
+		/// <summary>
+		/// Sets the start alarm alone, at the next enabled day's start time.
+		/// </summary>
+		public void ScheduleAutoStartWeekNotifications()
+		{
+			var days = new ObservableCollection<bool>(GetDaysSelected().Select(day => day.IsChecked));
+			SetAlarm(_context, FindNearestAlarmTime(AppSettings.GetAutoStartAt(), days), BuildServicePendingIntent(_context, false));
+		}
+
+		/// <summary>
+		/// Sets the stop alarm alone, at the next enabled day's stop time.
+		/// </summary>
+		public void ScheduleAutoStopWeekNotifications()
+		{
+			var days = new ObservableCollection<bool>(GetDaysSelected().Select(day => day.IsChecked));
+			SetAlarm(_context, FindNearestAlarmTime(AppSettings.GetAutoStopAt(), days), BuildServicePendingIntent(_context, true));
+		}
+
+		public void CancelAllSchedulerServiceNotifications()
+		{
+			RemoveAlarms(_context);
+		}
+
 		public void StartServiceIfNeed()
 		{
 			var daysSelected = GetDaysSelected();

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using HealthBattery.Core.Resources;
 using HealthBattery.Core.ViewModels;
 using HealthBattery.Core.Enums;
-using HealthBattery.Core.Services;
 using HealthBattery.Core.Extensions;
 
 namespace HealthBattery.Core.ViewModels

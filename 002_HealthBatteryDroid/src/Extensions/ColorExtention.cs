@@ -1,3 +1,4 @@
+using HealthBattery.Core;
 using HealthBattery.Core.Resources;
 using Android.Graphics;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Cirrious.CrossCore;
 using Cirrious.MvvmCross.ViewModels;
 using Cirrious.MvvmCross.Views;
 using HealthBattery.Core.Helpers;
@@ -41,6 +42,17 @@ namespace HealthBattery.Droid.Helpers
             }
             // Null when no view carries a ViewModel attribute for this view model type.
             return fragmentType;
+        }
+
+        /// <summary>
+        /// Creates the view of the view model type with its view model loaded from the request; a null
+        /// request asks for that view model type plainly.
+        /// </summary>
+        public static T GetFragmentView<T>(Type viewModelType, MvxViewModelRequest request) where T : IMvxView
+        {
+            var view = (T)Activator.CreateInstance(GetViewType<T>(viewModelType));
+            view.ViewModel = Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request ?? new MvxViewModelRequest(viewModelType, null, null, null), null);
+            return view;
         }
 
         /// <summary>

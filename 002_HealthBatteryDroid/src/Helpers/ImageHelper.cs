@@ -1,4 +1,5 @@
 using Android.Graphics;
+using HealthBattery.Core;
 using HealthBattery.Core.Resources;
 
 namespace HealthBattery.Droid.Helpers

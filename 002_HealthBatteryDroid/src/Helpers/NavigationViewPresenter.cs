@@ -7,6 +7,7 @@ using Cirrious.MvvmCross.Views;
 using HealthBattery.Core;
 using HealthBattery.Core.ViewModels.Interfaces;
 using HealthBattery.Droid.Views;
+using HealthBattery.Droid.Views.Base;
 
 namespace HealthBattery.Droid.Helpers
 {
@@ -20,9 +21,9 @@ namespace HealthBattery.Droid.Helpers
 
             var interfaces = request.ViewModelType.GetInterfaces();
 
-            // View models marked for menu or secondary navigation are shown inside the slide menu,
-            // not as separate activities.
-            if (interfaces.Contains(typeof(IMenueNavigation)) || interfaces.Contains(typeof(ISecondaryNavigation)))
+            // View models whose view is a fragment are shown inside the slide menu; the others get
+            // their own activity.
+            if (IsFragmentView(request.ViewModelType))
             {
                 SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push,
                                                  typeof (SlideMenuView), false, request.ViewModelType, request);
@@ -60,6 +61,10 @@ namespace HealthBattery.Droid.Helpers
 
                 SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
                                                  null, null, null);
+            }
+            else if (hint is ReplacePresentationHint && !IsFragmentView(GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType())))
+            {
+                base.Show(new MvxViewModelRequest(GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType()), null, null, null));
             }
             else if (hint is ReplacePresentationHint)
             {
@@ -104,6 +109,11 @@ namespace HealthBattery.Droid.Helpers
             }
 
             GC.Collect();
+        }
+
+        private bool IsFragmentView(Type viewModelType)
+        {
+            return typeof(BaseFragmentView).IsAssignableFrom(FragmentTypeHelper.GetViewType<BaseFragmentView>(viewModelType));
         }
 
         private Type GetInterfaceType(Type viewModelType)

@@ -6,7 +6,6 @@ using HealthBattery.Core.Helpers;
 using HealthBattery.Core.ViewModels;
 using HealthBattery.Droid.CustomUI.ActionBar;
 using HealthBattery.Droid.CustomUI.Controls.ActionBar;
-using Zenergy;
 
 namespace HealthBattery.Droid.Views
 {
@@ -15,6 +14,8 @@ namespace HealthBattery.Droid.Views
     public class AdvancedSettingsView : MvxActionBarActivity
     {
         private Android.Widget.TextView txtSnoozeTime;
+        private Android.Widget.TextView txtStartAtTime;
+        private Android.Widget.TextView txtStopAtTime;
         private Android.Widget.NumberPicker np;
         public AdvancedSettingsViewModel AdvancedSettingsViewModel
         { 
@@ -45,6 +46,12 @@ namespace HealthBattery.Droid.Views
             // show the SnoozeTime text and the snooze count
             UpdateTimeSnoozeTime();
 
+            // The start and stop times open a TimePicker that runs the view model's command
+            txtStartAtTime = FindViewById<Android.Widget.TextView>(Resource.Id.txtStartAtTime);
+            txtStartAtTime.Click += txtStartAtTime_Click;
+            txtStopAtTime = FindViewById<Android.Widget.TextView>(Resource.Id.txtStopAtTime);
+            txtStopAtTime.Click += txtStopAtTime_Click;
+
             ActionBarHelper.InitAppsActionBar(SupportActionBar,"Advanced Settings");
         }
 
@@ -59,13 +66,23 @@ namespace HealthBattery.Droid.Views
 
         protected override void OnStop()
         {
-            // Handlers are detached in OnStop but only attached again in OnCreate, so once the
-            // activity is stopped and restarted without being recreated the controls no longer
-            // respond.
+            // Handlers are detached while the activity is stopped and attached again in OnRestart.
             txtSnoozeTime.Click -= txtSnoozeTime_Click;
             np.ValueChanged -= SnoozeCount_NumberPickerCallback;
+            txtStartAtTime.Click -= txtStartAtTime_Click;
+            txtStopAtTime.Click -= txtStopAtTime_Click;
 
             base.OnStop();
+        }
+
+        protected override void OnRestart()
+        {
+            base.OnRestart();
+
+            txtSnoozeTime.Click += txtSnoozeTime_Click;
+            np.ValueChanged += SnoozeCount_NumberPickerCallback;
+            txtStartAtTime.Click += txtStartAtTime_Click;
+            txtStopAtTime.Click += txtStopAtTime_Click;
         }
 
 
@@ -125,6 +142,24 @@ namespace HealthBattery.Droid.Views
             SnoozeTime = (long)(new TimeSpan(e.HourOfDay, e.Minute, 0).TotalMilliseconds);
         }
 
+
+        /// <summary>
+        /// TimePickers for the auto start and stop times
+        /// Event: TimeSet runs the view model's command with the picked time of day
+        /// </summary>
+        private void txtStartAtTime_Click(object sender, EventArgs e)
+        {
+            var timespan = TimeSpan.FromMilliseconds(AdvancedSettingsViewModel.StartAtTime);
+            var timePickerDialog = new TimePickerDialog(this, (s, args) => AdvancedSettingsViewModel.StartAtTimeValueChangedCommand.Execute(DateTime.Today.Add(new TimeSpan(args.HourOfDay, args.Minute, 0))), timespan.Hours, timespan.Minutes, true);
+            timePickerDialog.Show();
+        }
+
+        private void txtStopAtTime_Click(object sender, EventArgs e)
+        {
+            var timespan = TimeSpan.FromMilliseconds(AdvancedSettingsViewModel.StopAtTime);
+            var timePickerDialog = new TimePickerDialog(this, (s, args) => AdvancedSettingsViewModel.EndAtTimeValueChangedCommand.Execute(DateTime.Today.Add(new TimeSpan(args.HourOfDay, args.Minute, 0))), timespan.Hours, timespan.Minutes, true);
+            timePickerDialog.Show();
+        }
 
         private void SnoozeCount_NumberPickerCallback(object sender, Android.Widget.NumberPicker.ValueChangeEventArgs e)
         {

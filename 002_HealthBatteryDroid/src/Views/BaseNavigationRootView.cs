@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
-using HealthBattery.Droid.Fragments.Base;
 using HealthBattery.Droid.CustomUI.Controls.ActionBar;
 using HealthBattery.Droid.Helpers;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
@@ -214,6 +213,7 @@ namespace HealthBattery.Droid.Views
                     Finish();
                     break;
                 case CommandType.Replace:
+                {
                     RequestedOrientation = ScreenOrientation.Portrait;
                     BaseFragmentView newView = FragmentTypeHelper.GetFragmentView<BaseFragmentView>(viewModelType, request);
                     var attr = newView.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
@@ -228,6 +228,7 @@ namespace HealthBattery.Droid.Views
 
                     SupportFragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, newView, viewModelType.ToString()).AddToBackStack(viewModelType.ToString()).Commit();
                     break;
+                }
             }
         }
 

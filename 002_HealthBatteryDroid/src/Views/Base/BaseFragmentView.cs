@@ -1,4 +1,8 @@
+using System;
+using System.Linq;
 using Android.OS;
+using Cirrious.CrossCore;
+using Cirrious.MvvmCross.ViewModels;
 using Android.Views;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
@@ -49,6 +53,23 @@ namespace HealthBattery.Droid.Views.Base
             }
 
             base.OnSaveInstanceState(outState);
+        }
+
+        /// <summary>
+        /// Rebuilds the view model that OnSaveInstanceState saved: a new one of the saved type, given
+        /// back its saved state when it can restore one.
+        /// </summary>
+        protected IMvxViewModel RestoreViewModel(Bundle savedInstanceState)
+        {
+            var typeName = savedInstanceState.GetString("ViewModelType");
+            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).First(t => t != null);
+            var viewModel = Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(new MvxViewModelRequest(type, null, null, null), null);
+            var state = savedInstanceState.GetString("SavedState");
+            if (state != null && viewModel is IRestorableViewModel)
+            {
+                ((IRestorableViewModel)viewModel).RestoreSavedState(state);
+            }
+            return viewModel;
         }
 
         public override void OnResume()

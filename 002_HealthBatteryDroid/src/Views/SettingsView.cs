@@ -1,0 +1,59 @@
+using System;
+using System.Windows.Input;
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Widget;
+using HealthBattery.Core.Helpers;
+using HealthBattery.Core.Resources;
+using HealthBattery.Core.ViewModels;
+using HealthBattery.Droid.CustomUI.ActionBar;
+using HealthBattery.Droid.CustomUI.Controls.ActionBar;
+
+namespace HealthBattery.Droid.Views
+{
+    [Activity(Label = "Zenergy", Icon = "@drawable/icon", Theme = "@style/ZenergyTheme", ScreenOrientation = ScreenOrientation.Portrait)]
+    [ViewModel(typeof(SettingsViewModel))]
+    public class SettingsView : MvxActionBarActivity
+    {
+        private TextView txtChargeTime;
+        private TextView txtDrainTime;
+
+        public SettingsViewModel SettingsViewModel
+        {
+            get { return (SettingsViewModel)ViewModel; }
+        }
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+
+            SetContentView(Resource.Layout.SettingsView);
+
+            // Each time opens a TimePicker that hands the picked time to the view model's command
+            txtChargeTime = FindViewById<TextView>(Resource.Id.txtChargeTime);
+            txtChargeTime.Click += (sender, e) => ShowTimePicker(SettingsViewModel.ChargeTime, SettingsViewModel.ChargeTimeValueChangedCommand);
+            txtDrainTime = FindViewById<TextView>(Resource.Id.txtDrainTime);
+            txtDrainTime.Click += (sender, e) => ShowTimePicker(SettingsViewModel.DrainTime, SettingsViewModel.DrainTimeValueChangedCommand);
+
+            // The view model notifies ChargeTime and DrainTime, not their texts
+            SettingsViewModel.PropertyChanged += (sender, e) => UpdateTimes();
+            UpdateTimes();
+
+            ActionBarHelper.InitAppsActionBar(SupportActionBar, AppRes.Strings.Settings);
+        }
+
+        private void UpdateTimes()
+        {
+            txtChargeTime.Text = SettingsViewModel.TextChargeInTime;
+            txtDrainTime.Text = SettingsViewModel.TextDrainTime;
+        }
+
+        private void ShowTimePicker(long time, ICommand command)
+        {
+            var timespan = TimeSpan.FromMilliseconds(time);
+            var timePickerDialog = new TimePickerDialog(this, (sender, e) => command.Execute(DateTime.Today.Add(new TimeSpan(e.HourOfDay, e.Minute, 0))), timespan.Hours, timespan.Minutes, true);
+            timePickerDialog.Show();
+        }
+    }
+}
