@@ -151,6 +151,10 @@ namespace HealthBattery.Droid
         protected override void OnResume()
         {
             base.OnResume();
+            // Tracking may have been started or stopped by an alarm, and the settings changed,
+            // while the screen was away.
+            ((BatteryViewModel)ViewModel).RaiseAllPropertiesChanged();
+            SetStartStopButtonIcon();
         }
 
         private void FillProgressView()

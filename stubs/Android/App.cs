@@ -77,9 +77,38 @@ namespace Android.App
             Context = new Application(app, resourceFolder, packageName);
         }
 
-        /// <summary>What the launcher does on a tap of the app's icon.</summary>
+        /// <summary>The phone sleeps: the activity on screen is paused and stopped.</summary>
+        public static void ScreenOff()
+        {
+            if (TopActivity == null || TaskInBackground)
+                return;
+            TopActivity.Pause();
+            if (!TaskInBackground)
+                TopActivity.Stop();
+        }
+
+        /// <summary>The phone wakes: the activity on screen comes back.</summary>
+        public static void ScreenOn()
+        {
+            if (TopActivity != null && !TaskInBackground && !TopActivity.IsResumed)
+                TopActivity.Restart();
+        }
+
+        /// <summary>
+        /// What the launcher does on a tap of the app's icon: brings the app's task back to the
+        /// front, or starts its MainLauncher activity.
+        /// </summary>
         public static Activity StartMainLauncher()
         {
+            if (TopActivity != null)
+            {
+                if (TaskInBackground)
+                {
+                    TaskInBackground = false;
+                    TopActivity.Restart();
+                }
+                return TopActivity;
+            }
             var app = ((Application)Context).App;
             var launcher = app.GetTypes().First(t => t.GetCustomAttributes<ActivityAttribute>().Any(a => a.MainLauncher));
             LaunchActivity(new Intent(Context, launcher).SetAction(Intent.ActionMain));

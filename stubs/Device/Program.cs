@@ -19,7 +19,7 @@ namespace Device
 {
     public static class Program
     {
-        private const string Help = "commands: show | tap <id> [<row> [<id in row>]] | tick <id> [<row> [<id in row>]] | pick <id> <n> | time <h> <m> | back | move <s> | still <s> | alarms | fire <n> | notifications | quit";
+        private const string Help = "commands: show | tap <id> [<row> [<id in row>]] | tick <id> [<row> [<id in row>]] | pick <id> <n> | time <h> <m> | back | open | move <s> | still <s> | alarms | fire <n> | notifications | quit";
 
         public static int Main(string[] args)
         {
@@ -79,6 +79,9 @@ namespace Device
                 case "back":
                     Top().OnBackPressed();
                     break;
+                case "open":
+                    Application.StartMainLauncher();
+                    break;
                 case "move":
                 case "still":
                     Hold(words[0] == "move", double.Parse(words[1], CultureInfo.InvariantCulture));
@@ -91,7 +94,9 @@ namespace Device
                         Console.WriteLine("  no alarms");
                     return;
                 case "fire":
+                    Application.ScreenOff();
                     Alarms().Fire(int.Parse(words[1]));
+                    Application.ScreenOn();
                     break;
                 case "notifications":
                     var posted = ((NotificationManager)Application.Context.GetSystemService(Context.NotificationService)).Posted;

@@ -28,6 +28,11 @@ namespace Cirrious.MvvmCross.ViewModels
             RaisePropertyChanged(((MemberExpression)property.Body).Member.Name);
         }
 
+        public void RaiseAllPropertiesChanged()
+        {
+            RaisePropertyChanged(string.Empty);
+        }
+
         public void RaisePropertyChanged(string propertyName)
         {
             var handler = PropertyChanged;
