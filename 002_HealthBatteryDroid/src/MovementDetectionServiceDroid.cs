@@ -79,13 +79,13 @@ namespace HealthBattery.Droid
         [Obsolete("deprecated")]
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            // A plain start starts detection, each action runs its method, and the stop action
-            // stops detection and the service.
+            // A plain start starts detection and each action runs its method. The service lives
+            // only while it tracks: the stop action, or an action sent while nothing is tracked,
+            // ends it.
             var action = intent == null ? null : intent.Action;
             if (action == ACTION_STOP_SERVICE)
             {
                 Stop();
-                StopSelf();
             }
             else if (action == ACTION_SKIP)
             {
@@ -106,6 +106,10 @@ namespace HealthBattery.Droid
             else if (!_isServiceRunning)
             {
                 Start();
+            }
+            if (!_isServiceRunning)
+            {
+                StopSelf();
             }
             return base.OnStartCommand(intent, flags, startId);
         }
