@@ -125,6 +125,26 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
+        public void FullChargesInstantlyAndReInitAppliesTheStoredDetectionLimit()
+        {
+            LaterStart(0.01);
+            Launch();
+            Tap("btnCharge");
+            Assert.Equal(100, AppSettings.GetBatteryLevel());
+            Assert.False(Shows("btnCharge") || ServiceRunning);
+
+            AppSettings.SetBatterylevel(50);
+            AppSettings.SetDrainTime(60000);
+            AppSettings.SetAccelReduceSpeed(0.9f);
+            AppSettings.SetAccelDetectionLimit(100);
+            Tap("btnPlayStop");
+            Mvx.Resolve<IMovementDetectionService>().ReInit();
+            Hold(true, 1200);
+            Assert.Equal("Draining", Text("txtBatteryStatus"));
+            Assert.True(AppSettings.GetBatteryLevel() < 50);
+        }
+
+        [Fact]
         public void TheDetectorReportsMotionAboveItsLimitAndDecaysWhenStill()
         {
             Launch();

@@ -98,6 +98,7 @@ namespace HealthBattery.Tests
         [Fact]
         public void TickingADayStoresItAndReInitsTheScheduler()
         {
+            new App().Initialize();
             var days = new DaysOfWeekViewModel();
             var saturday = days.Source[(int)DayOfWeeks.Saturday];
             Assert.False(saturday.IsChecked);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -38,6 +39,7 @@ namespace HealthBattery.Tests
         protected void LaterStart(double level = 50, long drainTime = 2000)
         {
             AppSettings.SetFirstStart(true);
+            AppSettings.SetDoWs(new ObservableCollection<bool> { true, true, true, true, true, false, false });
             AppSettings.SetBatterylevel(level);
             AppSettings.SetChargeTime(60000);
             AppSettings.SetDrainTime(drainTime);
