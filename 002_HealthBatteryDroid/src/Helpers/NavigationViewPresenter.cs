@@ -19,8 +19,6 @@ namespace HealthBattery.Droid.Helpers
             // before choosing a view.
             request.ViewModelType = GetInterfaceType(request.ViewModelType);
 
-            var interfaces = request.ViewModelType.GetInterfaces();
-
             // View models whose view is a fragment are shown inside the slide menu; the others get
             // their own activity.
             if (IsFragmentView(request.ViewModelType))
@@ -62,15 +60,20 @@ namespace HealthBattery.Droid.Helpers
                 SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
                                                  null, null, null);
             }
-            else if (hint is ReplacePresentationHint && !IsFragmentView(GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType())))
-            {
-                base.Show(new MvxViewModelRequest(GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType()), null, null, null));
-            }
             else if (hint is ReplacePresentationHint)
             {
-                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Replace, mainType, false,
-                                                 GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType()),
-                                                 null);
+                // A view that is not a fragment replaces nothing in the slide menu: it gets its own
+                // activity.
+                var viewModelType = GetInterfaceType((hint as ReplacePresentationHint).GetViewModelType());
+                if (IsFragmentView(viewModelType))
+                {
+                    SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Replace, mainType, false,
+                                                     viewModelType, null);
+                }
+                else
+                {
+                    base.Show(new MvxViewModelRequest(viewModelType, null, null, null));
+                }
             }
             else if (hint is PopRootPresentationHint)
             {

@@ -6,6 +6,7 @@ using HealthBattery.Core.Helpers;
 using HealthBattery.Core.ViewModels;
 using HealthBattery.Droid.CustomUI.ActionBar;
 using HealthBattery.Droid.CustomUI.Controls.ActionBar;
+using HealthBattery.Droid.Helpers;
 
 namespace HealthBattery.Droid.Views
 {
@@ -149,16 +150,12 @@ namespace HealthBattery.Droid.Views
         /// </summary>
         private void txtStartAtTime_Click(object sender, EventArgs e)
         {
-            var timespan = TimeSpan.FromMilliseconds(AdvancedSettingsViewModel.StartAtTime);
-            var timePickerDialog = new TimePickerDialog(this, (s, args) => AdvancedSettingsViewModel.StartAtTimeValueChangedCommand.Execute(DateTime.Today.Add(new TimeSpan(args.HourOfDay, args.Minute, 0))), timespan.Hours, timespan.Minutes, true);
-            timePickerDialog.Show();
+            this.ShowTimePicker(AdvancedSettingsViewModel.StartAtTime, AdvancedSettingsViewModel.StartAtTimeValueChangedCommand);
         }
 
         private void txtStopAtTime_Click(object sender, EventArgs e)
         {
-            var timespan = TimeSpan.FromMilliseconds(AdvancedSettingsViewModel.StopAtTime);
-            var timePickerDialog = new TimePickerDialog(this, (s, args) => AdvancedSettingsViewModel.EndAtTimeValueChangedCommand.Execute(DateTime.Today.Add(new TimeSpan(args.HourOfDay, args.Minute, 0))), timespan.Hours, timespan.Minutes, true);
-            timePickerDialog.Show();
+            this.ShowTimePicker(AdvancedSettingsViewModel.StopAtTime, AdvancedSettingsViewModel.EndAtTimeValueChangedCommand);
         }
 
         private void SnoozeCount_NumberPickerCallback(object sender, Android.Widget.NumberPicker.ValueChangeEventArgs e)

@@ -1,5 +1,3 @@
-using System;
-using System.Windows.Input;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
@@ -9,6 +7,7 @@ using HealthBattery.Core.Resources;
 using HealthBattery.Core.ViewModels;
 using HealthBattery.Droid.CustomUI.ActionBar;
 using HealthBattery.Droid.CustomUI.Controls.ActionBar;
+using HealthBattery.Droid.Helpers;
 
 namespace HealthBattery.Droid.Views
 {
@@ -32,9 +31,9 @@ namespace HealthBattery.Droid.Views
 
             // Each time opens a TimePicker that hands the picked time to the view model's command
             txtChargeTime = FindViewById<TextView>(Resource.Id.txtChargeTime);
-            txtChargeTime.Click += (sender, e) => ShowTimePicker(SettingsViewModel.ChargeTime, SettingsViewModel.ChargeTimeValueChangedCommand);
+            txtChargeTime.Click += (sender, e) => this.ShowTimePicker(SettingsViewModel.ChargeTime, SettingsViewModel.ChargeTimeValueChangedCommand);
             txtDrainTime = FindViewById<TextView>(Resource.Id.txtDrainTime);
-            txtDrainTime.Click += (sender, e) => ShowTimePicker(SettingsViewModel.DrainTime, SettingsViewModel.DrainTimeValueChangedCommand);
+            txtDrainTime.Click += (sender, e) => this.ShowTimePicker(SettingsViewModel.DrainTime, SettingsViewModel.DrainTimeValueChangedCommand);
 
             // The view model notifies ChargeTime and DrainTime, not their texts
             SettingsViewModel.PropertyChanged += (sender, e) => UpdateTimes();
@@ -47,13 +46,6 @@ namespace HealthBattery.Droid.Views
         {
             txtChargeTime.Text = SettingsViewModel.TextChargeInTime;
             txtDrainTime.Text = SettingsViewModel.TextDrainTime;
-        }
-
-        private void ShowTimePicker(long time, ICommand command)
-        {
-            var timespan = TimeSpan.FromMilliseconds(time);
-            var timePickerDialog = new TimePickerDialog(this, (sender, e) => command.Execute(DateTime.Today.Add(new TimeSpan(e.HourOfDay, e.Minute, 0))), timespan.Hours, timespan.Minutes, true);
-            timePickerDialog.Show();
         }
     }
 }
