@@ -70,30 +70,31 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
-        public void SnoozeHidesTheActionsRemindsLaterAndIsDisabledAfterTheAllowedNumberUntilTheLevelClimbs()
+        public void SnoozeHidesTheActionsTheReminderBringsThemBackAndAfterTheAllowedNumberOnlySkipAndFull()
         {
             LaterStart(0.01);
+            AppSettings.SetSnoozeVisible(true);
             Launch();
-            Assert.True(Shows("btnSnooze"));
             Tap("btnSnooze");
             Assert.Equal(1, AppSettings.GetSnoozeCount());
-            Assert.False(Shows("btnSnooze") || Shows("btnSkip"));
-            Assert.False(ServiceRunning);
+            Assert.False(Shows("layoutActions") || ServiceRunning);
             var reminder = Alarms.Alarms.Single();
             Assert.InRange(reminder.Key - Java.Lang.JavaSystem.CurrentTimeMillis(), 590000, 600000);
 
             Alarms.Fire(0);
             Assert.True(Notifications.Posted.ContainsKey(NotificationService.EMPTY_NOTIFICATION_ID));
+            Assert.True(Shows("btnSnooze") && Shows("btnSkip") && Shows("btnCharge"));
 
-            Launch();
             Tap("btnSnooze");
             Assert.False(AppSettings.IsSnoozeVisible());
-            Launch();
-            Assert.False(Find<Android.Widget.Button>("btnSnooze").Enabled);
+            Alarms.Fire(0);
+            Assert.True(Shows("btnSkip") && Shows("btnCharge"));
+            Assert.False(Shows("btnSnooze"));
 
-            AppSettings.SetBatterylevel(50);
+            Tap("btnSkip");
             Tap("btnPlayStop");
             Hold(false, 700);
+            Assert.True(AppSettings.GetBatteryLevel() > 50);
             Assert.Equal(0, AppSettings.GetSnoozeCount());
             Assert.True(AppSettings.IsSnoozeVisible());
         }

@@ -1,7 +1,9 @@
 using Android.App;
 using Android.Content;
+using Cirrious.CrossCore;
 using HealthBattery.Core;
 using HealthBattery.Core.Resources;
+using HealthBattery.Core.Services.Interfaces;
 using Java.Lang;
 
 namespace HealthBattery.Droid.Services
@@ -82,7 +84,8 @@ namespace HealthBattery.Droid.Services
     }
 
     /// <summary>
-    /// Woken by the reminder alarm: posts the empty battery notification again.
+    /// Woken by the reminder alarm: posts the empty battery notification again and, once a
+    /// snooze is over, brings the empty battery's actions back.
     /// </summary>
     [BroadcastReceiver]
     public class EmptyBatteryReminderReceiver : BroadcastReceiver
@@ -90,6 +93,12 @@ namespace HealthBattery.Droid.Services
         public override void OnReceive(Context context, Intent intent)
         {
             new NotificationService().SendOnBatteryEmptyNotification();
+            var movementDetectionService = Mvx.Resolve<IMovementDetectionService>();
+            if (movementDetectionService.IsWaitingForSnoozeNotification())
+            {
+                movementDetectionService.SetWaitingForSnoozeNotification(false);
+                movementDetectionService.SetActionsStatus(true, true, true);
+            }
         }
     }
 }
