@@ -111,6 +111,11 @@ namespace HealthBattery.Droid
             {
                 StopSelf();
             }
+            if (action == null || action == ACTION_STOP_SERVICE)
+            {
+                // The scheduler's start and stop alarms arrive here: the next ones are set again.
+                Mvx.Resolve<ISchedulerService>().InitScheduler();
+            }
             return base.OnStartCommand(intent, flags, startId);
         }
 

@@ -112,11 +112,11 @@ namespace HealthBattery.Droid
 		{
 			Mvx.TryResolve(out AppSettings);
 
-			// Old alarms are always cancelled first, so turning auto start off also clears any
-			// pending start and stop.
+			// Old alarms are always cancelled first, so turning auto start or scheduling off also
+			// clears any pending start and stop.
 			RemoveAlarms(_context);
 
-			if (!AppSettings.IsAutoStart())
+			if (!AppSettings.IsAutoStart() || !AppSettings.IsSchedulingAllowed())
 			{
 				return;
 			}
@@ -131,8 +131,8 @@ namespace HealthBattery.Droid
 
 			//Start alarm fires the service intent without an action
 			var startTime = FindNearestAlarmTime(AppSettings.GetAutoStartAt(), days);
-			// Only the next start and stop are scheduled; nothing here sets them again after they
-			// fire.
+			// Only the next start and stop are scheduled; the service sets them again when either
+			// fires.
 			SetAlarm(_context, startTime, BuildServicePendingIntent(_context, false));
 
 			//Stop alarm fires the service intent with ACTION_STOP_SERVICE

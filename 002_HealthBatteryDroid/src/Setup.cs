@@ -36,6 +36,9 @@ namespace HealthBattery.Droid
         {
             new PluginLoader().EnsureLoaded();
             RegisterTypes();
+            // The first start's defaults are stored by now; the alarms live only as long as the
+            // process, so each start sets them.
+            Mvx.Resolve<ISchedulerService>().InitScheduler();
             base.InitializeLastChance();
         }
 

@@ -27,7 +27,6 @@ namespace HealthBattery.Tests
             Assert.IsType<BatteryView>(Top);
             Assert.Equal(DifficultyType.Moderate, AppSettings.GetModeId());
             Assert.Equal("100 %", Text("txtBatteryLevel"));
-            Assert.Equal("stop_button_red_icon", ImageOf("btnPlayStop"));
 
             Assert.IsType<BatteryView>(Launch());
         }

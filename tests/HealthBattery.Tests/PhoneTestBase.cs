@@ -39,6 +39,7 @@ namespace HealthBattery.Tests
         protected void LaterStart(double level = 50, long drainTime = 2000)
         {
             AppSettings.SetFirstStart(true);
+            AppSettings.SetSchedulingAllowed(true);
             AppSettings.SetDoWs(new ObservableCollection<bool> { true, true, true, true, true, false, false });
             AppSettings.SetBatterylevel(level);
             AppSettings.SetChargeTime(60000);

@@ -23,6 +23,15 @@ namespace HealthBattery.Tests
         }
 
         /// <summary>The stored days, Monday first, with only the given days on.</summary>
+        /// <summary>The first Monday to Friday, from today, on which that time is still ahead.</summary>
+        private static long NextWeekday(TimeSpan time)
+        {
+            var day = DateTime.Today;
+            while (day.Add(time) < DateTime.Now || day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday)
+                day = day.AddDays(1);
+            return At(day.Add(time));
+        }
+
         private static ObservableCollection<bool> Only(params DateTime[] days)
         {
             var flags = new ObservableCollection<bool>(Enumerable.Repeat(false, 7));
@@ -55,6 +64,31 @@ namespace HealthBattery.Tests
             Application.ScreenOff();
             Alarms.Fire(AlarmIndex(stop));
             Application.ScreenOn();
+        }
+
+        [Fact]
+        public void TheAppArmsTheSchedulerAtStartAFiredAlarmSetsTheNextOnesAndTheSwitchTurnsItOffAndOn()
+        {
+            Launch();
+            Tap("btnModerate");
+            var start = NextWeekday(TimeSpan.FromHours(10));
+            var stop = NextWeekday(TimeSpan.FromHours(18.5));
+            Assert.Equal(start, AlarmTime(false));
+            Assert.Equal(stop, AlarmTime(true));
+
+            FireWhileAsleep(true);
+            Assert.Equal(start, AlarmTime(false));
+            Assert.Equal(stop, AlarmTime(true));
+            FireWhileAsleep(false);
+            Assert.Equal(start, AlarmTime(false));
+            Assert.Equal(stop, AlarmTime(true));
+
+            Tap("btnActionBarSettings");
+            Tap("switchScheduling");
+            Assert.Equal("Disabled", Text("txtSchedulingStatus"));
+            Assert.Empty(Alarms.Alarms);
+            Tap("switchScheduling");
+            Assert.Equal(2, Alarms.Alarms.Count);
         }
 
         [Fact]
@@ -124,7 +158,7 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
-        public void AutoStartOffAndCancellingRemoveTheAlarms()
+        public void AutoStartOrSchedulingOffAndCancellingRemoveTheAlarms()
         {
             LaterStart();
             Launch();
@@ -141,6 +175,10 @@ namespace HealthBattery.Tests
             Assert.Equal(At(tomorrow.AddHours(11)), AlarmTime(true));
 
             AppSettings.SetAutoStart(false);
+            scheduler.InitScheduler();
+            Assert.Empty(Alarms.Alarms);
+            AppSettings.SetAutoStart(true);
+            AppSettings.SetSchedulingAllowed(false);
             scheduler.InitScheduler();
             Assert.Empty(Alarms.Alarms);
         }

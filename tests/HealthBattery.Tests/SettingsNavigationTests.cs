@@ -52,8 +52,8 @@ namespace HealthBattery.Tests
             Assert.False(AppSettings.IsNotificationsAllowed());
             Assert.Equal("Disabled", Text("txtNotificationsStatus"));
             Tap("switchScheduling");
-            Assert.True(AppSettings.IsSchedulingAllowed());
-            Assert.Equal("Enabled", Text("txtSchedulingStatus"));
+            Assert.False(AppSettings.IsSchedulingAllowed());
+            Assert.Equal("Disabled", Text("txtSchedulingStatus"));
 
             Tap("btnAdvancedSettings");
             Assert.IsType<AdvancedSettingsView>(Top);

@@ -355,6 +355,7 @@ namespace HealthBattery.Core.ViewModels
 
                             SchedulingStatusEnabled = true;
                         }
+                        _schedulerService.InitScheduler();
 
 
                 }, CanExecuteCommand);
