@@ -8,6 +8,7 @@ using HealthBattery.Core.Resources;
 using HealthBattery.Core.Services.Interfaces;
 using HealthBattery.Droid.Helpers;
 using HealthBattery.Droid.Services;
+using HealthBattery.Droid.Views;
 using PluginLoader = Cirrious.MvvmCross.Plugins.Messenger.PluginLoader;
 
 namespace HealthBattery.Droid
@@ -53,6 +54,7 @@ namespace HealthBattery.Droid
             Mvx.RegisterType<IMovementDetector, MovementDetector>();
             Mvx.RegisterType<INotificationService, NotificationService>();
             Mvx.RegisterSingleton<ISchedulerService>(new SchedulerService());
+            Mvx.RegisterType<SlideMenuView, SlideMenuView>();
         }
     }
 }

@@ -73,6 +73,8 @@ namespace Android.App
         {
             Activities.Clear();
             Services.Clear();
+            if (Dialog.Showing != null)
+                Dialog.Showing.Dismiss();
             TaskInBackground = false;
             Context = new Application(app, resourceFolder, packageName);
         }
@@ -115,6 +117,15 @@ namespace Android.App
             return TopActivity;
         }
 
+        /// <summary>The back key: a dialog on screen takes it and closes unanswered; else the activity on screen.</summary>
+        public static void PressBack()
+        {
+            if (Dialog.Showing != null)
+                Dialog.Showing.Dismiss();
+            else
+                TopActivity.OnBackPressed();
+        }
+
         internal static void LaunchActivity(Intent intent)
         {
             var previous = TopActivity;
@@ -144,6 +155,8 @@ namespace Android.App
             if (!Activities.Contains(activity))
                 return;
             var wasTop = activity == TopActivity;
+            if (Dialog.Showing != null && Dialog.Showing.Owner == activity)
+                Dialog.Showing.Dismiss();
             if (wasTop)
                 activity.Pause();
             Activities.Remove(activity);
@@ -289,16 +302,12 @@ namespace Android.App
 
     public enum StartCommandResult
     {
-        StickyCompatibility = 0,
         Sticky = 1,
-        NotSticky = 2,
     }
 
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2,
     }
 
     public abstract class Service : Context
@@ -337,7 +346,6 @@ namespace Android.App
     public enum PendingIntentFlags
     {
         UpdateCurrent = 134217728,
-        CancelCurrent = 268435456,
     }
 
     public class PendingIntent
@@ -384,9 +392,6 @@ namespace Android.App
     public enum AlarmType
     {
         RtcWakeup = 0,
-        Rtc = 1,
-        ElapsedRealtimeWakeup = 2,
-        ElapsedRealtime = 3,
     }
 
     /// <summary>Keeps each alarm until it is fired or cancelled; an alarm for the same pending intent replaces it.</summary>
@@ -424,15 +429,12 @@ namespace Android.App
     {
         Sound = 1,
         Vibrate = 2,
-        Lights = 4,
-        All = -1,
     }
 
     public class Notification
     {
         public string Title { get; private set; }
         public string Text { get; private set; }
-        public int Icon { get; private set; }
         public NotificationDefaults Defaults { get; private set; }
 
         public class Builder
@@ -445,7 +447,7 @@ namespace Android.App
 
             public Builder SetContentTitle(string title) { _notification.Title = title; return this; }
             public Builder SetContentText(string text) { _notification.Text = text; return this; }
-            public Builder SetSmallIcon(int icon) { _notification.Icon = icon; return this; }
+            public Builder SetSmallIcon(int icon) { return this; }
             public Builder SetDefaults(NotificationDefaults defaults) { _notification.Defaults = defaults; return this; }
             public Builder SetAutoCancel(bool autoCancel) { return this; }
             public Notification Build() { return _notification; }
@@ -468,10 +470,18 @@ namespace Android.App
         }
     }
 
+    /// <summary>A dialog belongs to the activity that opened it.</summary>
     public class Dialog
     {
+        protected Dialog(Context owner)
+        {
+            Owner = owner;
+        }
+
         /// <summary>The dialog now on screen, if any.</summary>
         public static Dialog Showing { get; protected set; }
+
+        public Context Owner { get; private set; }
 
         public void Show()
         {
@@ -490,6 +500,7 @@ namespace Android.App
         private readonly EventHandler<TimeSetEventArgs> _callback;
 
         public TimePickerDialog(Context context, EventHandler<TimeSetEventArgs> callBack, int hourOfDay, int minute, bool is24HourView)
+            : base(context)
         {
             _callback = callBack;
             HourOfDay = hourOfDay;

@@ -1,7 +1,8 @@
-// Plain stand-in for the Android OS (Mono.Android is not to be had here): contexts, intents,
-// activities with their lifecycle and back stack, started services, alarms kept until fired,
-// notifications kept, dialogs and the system services the app asks for. Written from the calls the
-// app makes; it is the host's part, nothing more.
+// Plain stand-in for Android.Content (part of the Android OS stand-in; Mono.Android is not to be had
+// here): contexts that start activities and services and send broadcasts, component names, intents
+// with their actions, flags and extras, broadcast receivers, the app's resources read from its
+// Resource class and Resources folder, and the screen orientation. Written from the calls the app
+// makes; it is the host's part, nothing more.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,7 +78,6 @@ namespace Android.Content
     {
         NewTask = 0x10000000,
         SingleTop = 0x20000000,
-        ClearTop = 0x04000000,
     }
 
     public class Intent
@@ -145,11 +145,9 @@ namespace Android.Content
 
         public class ShortcutIconResource
         {
-            public int ResourceId { get; private set; }
-
             public static ShortcutIconResource FromContext(Context context, int resourceId)
             {
-                return new ShortcutIconResource { ResourceId = resourceId };
+                return new ShortcutIconResource();
             }
         }
     }
@@ -166,7 +164,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public int Which { get; set; }
     }
 }
 
@@ -233,8 +230,6 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
     }
 }

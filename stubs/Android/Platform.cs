@@ -37,8 +37,6 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        JellyBean = 16,
-        Kitkat = 19,
         Lollipop = 21,
     }
 
@@ -167,34 +165,24 @@ namespace Android.Hardware
 
     public enum SensorDelay
     {
-        Fastest = 0,
         Game = 1,
-        Ui = 2,
-        Normal = 3,
     }
 
     public enum SensorStatus
     {
-        Unreliable = 0,
-        AccuracyLow = 1,
-        AccuracyMedium = 2,
-        AccuracyHigh = 3,
     }
 
     public class Sensor
     {
-        public SensorType Type { get; set; }
     }
 
     public class SensorEvent
     {
-        public SensorEvent(Sensor sensor, IList<float> values)
+        public SensorEvent(IList<float> values)
         {
-            Sensor = sensor;
             Values = values;
         }
 
-        public Sensor Sensor { get; private set; }
         public IList<float> Values { get; private set; }
     }
 
@@ -207,7 +195,7 @@ namespace Android.Hardware
     /// <summary>Hands each reading the device makes to the listeners registered for that sensor.</summary>
     public class SensorManager
     {
-        private readonly Sensor _accelerometer = new Sensor { Type = SensorType.Accelerometer };
+        private readonly Sensor _accelerometer = new Sensor();
         private readonly List<ISensorEventListener> _listeners = new List<ISensorEventListener>();
 
         public Sensor GetDefaultSensor(SensorType type)
@@ -230,7 +218,7 @@ namespace Android.Hardware
         public void Feed(float x, float y, float z)
         {
             foreach (var listener in _listeners.ToList())
-                listener.OnSensorChanged(new SensorEvent(_accelerometer, new[] { x, y, z }));
+                listener.OnSensorChanged(new SensorEvent(new[] { x, y, z }));
         }
     }
 }
@@ -360,7 +348,6 @@ namespace Android.Support.V4.App
 
     public enum PopBackStackFlags
     {
-        None = 0,
         Inclusive = 1,
     }
 

@@ -21,7 +21,6 @@ namespace Android.Util
     public class DisplayMetrics
     {
         public int HeightPixels { get; set; }
-        public int WidthPixels { get; set; }
     }
 }
 
@@ -30,14 +29,11 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8,
     }
 
     public enum DescendantFocusability
     {
-        BeforeDescendants = 0,
-        AfterDescendants = 1,
         BlockDescendants = 2,
     }
 
@@ -50,7 +46,6 @@ namespace Android.Views
     {
         public void GetMetrics(DisplayMetrics outMetrics)
         {
-            outMetrics.WidthPixels = 1080;
             outMetrics.HeightPixels = 1920;
         }
     }
@@ -236,9 +231,6 @@ namespace Android.Views
             var src = attrs.GetAttributeValue(null, "src");
             if (src != null && view is Android.Widget.ImageView)
                 ((Android.Widget.ImageView)view).SetImageResource(resources.GetIdentifier(src.Substring(src.IndexOf('/') + 1), "drawable", null));
-            var visibility = attrs.GetAttributeValue(null, "visibility");
-            if (visibility != null)
-                view.Visibility = (ViewStates)Enum.Parse(typeof(ViewStates), visibility, true);
             view.LayoutParameters = new ViewGroup.LayoutParams(Size(attrs.GetAttributeValue(null, "layout_width")), Size(attrs.GetAttributeValue(null, "layout_height")));
             return view;
         }
@@ -274,8 +266,6 @@ namespace Android.Views.Animations
 {
     public enum Dimension
     {
-        Absolute = 0,
-        RelativeToSelf = 1,
         RelativeToParent = 2,
     }
 
@@ -369,7 +359,7 @@ namespace Android.Widget
                 _checked = value;
                 var handler = CheckedChange;
                 if (handler != null)
-                    handler(this, new CheckedChangeEventArgs(value));
+                    handler(this, new CheckedChangeEventArgs());
             }
         }
 
@@ -384,12 +374,6 @@ namespace Android.Widget
 
         public class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; private set; }
         }
     }
 
@@ -460,13 +444,6 @@ namespace Android.Widget
         }
     }
 
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-    }
-
     public class ScrollView : ViewGroup
     {
         public ScrollView(Context context) : base(context)
@@ -514,18 +491,16 @@ namespace Android.Widget
             Value = value;
             var handler = ValueChanged;
             if (handler != null && old != _value)
-                handler(this, new ValueChangeEventArgs(old, _value));
+                handler(this, new ValueChangeEventArgs(_value));
         }
 
         public class ValueChangeEventArgs : EventArgs
         {
-            public ValueChangeEventArgs(int oldVal, int newVal)
+            public ValueChangeEventArgs(int newVal)
             {
-                OldVal = oldVal;
                 NewVal = newVal;
             }
 
-            public int OldVal { get; private set; }
             public int NewVal { get; private set; }
         }
     }

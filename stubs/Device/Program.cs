@@ -77,7 +77,8 @@ namespace Device
                     picker.SetTimeAndConfirm(int.Parse(words[1]), int.Parse(words[2]));
                     break;
                 case "back":
-                    Top().OnBackPressed();
+                    Top();
+                    Application.PressBack();
                     break;
                 case "open":
                     Application.StartMainLauncher();

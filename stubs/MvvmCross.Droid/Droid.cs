@@ -20,10 +20,7 @@ namespace Cirrious.MvvmCross.Droid.Platform
     {
         protected MvxAndroidSetup(Context applicationContext)
         {
-            ApplicationContext = applicationContext;
         }
-
-        protected Context ApplicationContext { get; private set; }
 
         protected abstract IMvxApplication CreateApp();
 

@@ -64,15 +64,13 @@ namespace Cirrious.CrossCore.IoC
             return resolved != null;
         }
 
-        /// <summary>A type nobody registered is constructed when it is a concrete class.</summary>
+        /// <summary>Fails for a type nobody registered.</summary>
         public T Resolve<T>() where T : class
         {
             T resolved;
             if (TryResolve(out resolved))
                 return resolved;
-            if (typeof(T).IsInterface || typeof(T).IsAbstract)
-                throw new InvalidOperationException("Nothing is registered for " + typeof(T).FullName);
-            return (T)IoCConstruct(typeof(T));
+            throw new InvalidOperationException("Nothing is registered for " + typeof(T).FullName);
         }
 
         public object IoCConstruct(Type type)

@@ -99,22 +99,14 @@ namespace Cirrious.MvvmCross.ViewModels
 
     public class MvxViewModelRequest
     {
-        public MvxViewModelRequest()
-        {
-            ParameterValues = new Dictionary<string, string>();
-            PresentationValues = new Dictionary<string, string>();
-        }
-
         public MvxViewModelRequest(Type viewModelType, MvxBundle parameterBundle, MvxBundle presentationBundle, object requestedBy)
         {
             ViewModelType = viewModelType;
             ParameterValues = new Dictionary<string, string>((parameterBundle ?? new MvxBundle()).Data);
-            PresentationValues = new Dictionary<string, string>((presentationBundle ?? new MvxBundle()).Data);
         }
 
         public Type ViewModelType { get; set; }
         public IDictionary<string, string> ParameterValues { get; set; }
-        public IDictionary<string, string> PresentationValues { get; set; }
     }
 
     public interface IMvxViewModelLoader
@@ -231,10 +223,7 @@ namespace Cirrious.MvvmCross.Plugins.Messenger
     {
         protected MvxMessage(object sender)
         {
-            Sender = sender;
         }
-
-        public object Sender { get; private set; }
     }
 
     public sealed class MvxSubscriptionToken

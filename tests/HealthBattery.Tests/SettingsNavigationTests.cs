@@ -55,8 +55,12 @@ namespace HealthBattery.Tests
             Assert.False(AppSettings.IsSchedulingAllowed());
             Assert.Equal("Disabled", Text("txtSchedulingStatus"));
 
+            TapRow("lstMode", 1);
             Tap("btnAdvancedSettings");
             Assert.IsType<AdvancedSettingsView>(Top);
+            Tap("switchSkip");
+            Application.PressBack();
+            Assert.Equal("Custom", Text("txtMode"));
         }
 
         [Fact]

@@ -42,6 +42,13 @@ namespace HealthBattery.Droid.Views
             ActionBarHelper.InitAppsActionBar(SupportActionBar, AppRes.Strings.Settings);
         }
 
+        protected override void OnRestart()
+        {
+            base.OnRestart();
+            // Advanced settings may have turned the mode Custom while this screen was away.
+            SettingsViewModel.UpdateModeString();
+        }
+
         private void UpdateTimes()
         {
             txtChargeTime.Text = SettingsViewModel.TextChargeInTime;
