@@ -16,16 +16,19 @@ namespace HealthBattery.Tests
     public class BatteryTrackingTests : PhoneTestBase
     {
         [Fact]
-        public void FirstLaunchShowsTheModesThenTheBatteryAndALaterLaunchTheBatteryDirectly()
+        public void FirstLaunchStoresTheDefaultsShowsTheModesThenTheBatteryAndALaterLaunchTheBatteryDirectly()
         {
+            AppSettings.SetBatterylevel(40);
             Assert.IsType<StartScreenView>(Launch());
-            Assert.Equal("Moderate", Text("btnModerate"));
             Assert.Equal(AppRes.Strings.ActiveModeDescription, Text("txtActiveDescription"));
             Assert.Equal(AppRes.Strings.WarningMessageSelection, Text("txtWarning"));
+            Assert.True(AppSettings.IsAutoStart() && AppSettings.IsNotificationsAllowed());
+            Assert.Equal(new[] { true, true, true, true, true, false, false }, AppSettings.GetDoWs());
 
-            Tap("btnModerate");
+            Tap("btnEasy");
             Assert.IsType<BatteryView>(Top);
-            Assert.Equal(DifficultyType.Moderate, AppSettings.GetModeId());
+            Assert.Equal(DifficultyType.Easy, AppSettings.GetModeId());
+            Assert.Equal(Mode.EASY.DrainTime, AppSettings.GetDrainTime());
             Assert.Equal("100 %", Text("txtBatteryLevel"));
 
             Assert.IsType<BatteryView>(Launch());
@@ -112,13 +115,25 @@ namespace HealthBattery.Tests
             Tap("btnPlayStop");
 
             AppSettings.SetNotificationsAllowed(true);
+            AppSettings.SetBatteryEmptyNotificationAllowed(false);
+            AppSettings.SetBatterylevel(30);
+            Tap("btnPlayStop");
+            Hold(false, 4000);
+            Assert.Equal("Empty", Text("txtBatteryStatus"));
+            Assert.Empty(Notifications.Posted);
+
+            AppSettings.SetChargeTime(1000);
+            AppSettings.SetBatterylevel(85);
+            Hold(true, 1500);
+            Assert.Equal(100, AppSettings.GetBatteryLevel());
+            Assert.Empty(Notifications.Posted);
+            Tap("btnPlayStop");
+
             AppSettings.SetBatteryFullNotificationAllowed(true);
             AppSettings.SetNotificationVibrateAllowed(true);
-            AppSettings.SetChargeTime(1000);
             AppSettings.SetBatterylevel(85);
             Tap("btnPlayStop");
             Hold(true, 1500);
-            Assert.Equal(100, AppSettings.GetBatteryLevel());
             var full = Notifications.Posted[NotificationService.FULL_NOTIFICATION_ID];
             Assert.Equal(AppRes.Strings.FullBatteryNotification, full.Text);
             Assert.Equal(NotificationDefaults.Sound | NotificationDefaults.Vibrate, full.Defaults);

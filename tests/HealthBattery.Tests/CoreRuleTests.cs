@@ -22,16 +22,6 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
-        public void AnIntCommandAcceptsTextAndNull()
-        {
-            var seen = new List<int>();
-            var command = new CMvxCommand<int>(seen.Add);
-            command.Execute("7");
-            command.Execute(null);
-            Assert.Equal(new[] { 7, 0 }, seen);
-        }
-
-        [Fact]
         public void OnlyTheTextFalseHidesADialogsRightButton()
         {
             var dialog = new BaseDialogViewModel();

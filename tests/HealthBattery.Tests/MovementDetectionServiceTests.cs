@@ -83,7 +83,7 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
-        public void SnoozeCountsAndHidesAfterTheAllowedNumberAndSkipFillsUp()
+        public void SnoozeCountsAndHidesAfterTheAllowedNumberSkipFillsUpAndTheClimbResetsTheCount()
         {
             AppSettings.SetSnoozeVisible(true);
             _service.Snooze();
@@ -103,6 +103,11 @@ namespace HealthBattery.Tests
             Assert.False(_service.IsWaitingForSnoozeNotification());
             Assert.False(ActionMessages.Last().IsSkipVisible);
             Assert.Equal("cancel", Notified.Calls.Last());
+
+            _service.Start();
+            Step(false);
+            Assert.Equal(0, AppSettings.GetSnoozeCount());
+            Assert.True(AppSettings.IsSnoozeVisible());
         }
     }
 }

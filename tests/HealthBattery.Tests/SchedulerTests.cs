@@ -119,14 +119,13 @@ namespace HealthBattery.Tests
         }
 
         [Fact]
-        public void AlarmsGoToTheNextEnabledDayMondayFirstAndToTodayWhileItsTimeIsAhead()
+        public void AStartTimePastTodayGoesToTheNextChosenDayOneAheadStaysToday()
         {
             LaterStart();
             Launch();
-            var later = DateTime.Today.AddDays(2);
-            Schedule(Only(later), TimeSpan.FromHours(7), TimeSpan.FromHours(8));
-            Assert.Equal(At(later.AddHours(7)), AlarmTime(false));
-            Assert.Equal(At(later.AddHours(8)), AlarmTime(true));
+            var tomorrow = DateTime.Today.AddDays(1);
+            Schedule(Only(DateTime.Today, tomorrow), TimeSpan.Zero, TimeSpan.FromMinutes(1));
+            Assert.Equal(At(tomorrow), AlarmTime(false));
 
             var ahead = DateTime.Now.AddMinutes(30);
             if (ahead.Date == DateTime.Today)

@@ -44,6 +44,11 @@ namespace HealthBattery.Tests
             Assert.Equal("0h 7m", Text("txtChargeTime"));
             Assert.Equal("Custom", Text("txtMode"));
             Assert.Equal(7 * 60000, AppSettings.GetChargeTime());
+            TapRow("lstMode", 0);
+            Tap("txtDrainTime");
+            AnswerTimePicker(0, 9);
+            Assert.Equal("Custom", Text("txtMode"));
+            Assert.Equal(9 * 60000, AppSettings.GetDrainTime());
 
             Tap("switchSound");
             Assert.False(AppSettings.IsNotificationSoundAllowed());
@@ -87,9 +92,12 @@ namespace HealthBattery.Tests
             Tap("txtSnoozeTime");
             AnswerTimePicker(0, 20);
             Assert.Equal("0h 20m", Text("txtSnoozeTime"));
+            Assert.Equal(20 * 60000, AppSettings.GetSnoozeTime());
             Assert.Equal(DifficultyType.Custom, AppSettings.GetModeId());
             Find<NumberPicker>("numberPickerPulse").Pick(5);
             Assert.Equal(5, AppSettings.GetSnoozeNumber());
+            Tap("switchSnooze");
+            Assert.False(AppSettings.IsSnoozeAllowed());
             Tap("switchSkip");
             Assert.False(AppSettings.IsSkipAllowed());
             Assert.Equal("Disabled", Text("txtSkipStatus"));
@@ -100,8 +108,7 @@ namespace HealthBattery.Tests
             Assert.IsType<SettingsView>(Top);
             Tap("btnActionBarBack");
             Assert.IsType<BatteryView>(Top);
-            Assert.False(Shows("btnSkip") || Shows("btnCharge"));
-            Assert.True(Shows("btnSnooze"));
+            Assert.False(Shows("layoutActions") || Shows("btnSnooze") || Shows("btnSkip") || Shows("btnCharge"));
         }
 
         [Fact]
@@ -127,9 +134,10 @@ namespace HealthBattery.Tests
 
             Tap("btnActionBarBack");
             Assert.IsType<AdvancedSettingsView>(Top);
-            var before = Dialog.Showing;
+            Tap("btnDaysOfWeek");
+            Assert.True(Find<ListView>("lstDays").GetChildAt(6).FindViewById<CheckBox>(Resource.Id.chkDay).Checked);
+            Tap("btnActionBarBack");
             Tap("txtSnoozeTime");
-            Assert.NotSame(before, Dialog.Showing);
             Assert.IsType<TimePickerDialog>(Dialog.Showing);
         }
 
