@@ -26,7 +26,6 @@ namespace HealthBattery.Tests
         protected readonly Presenter Shown = new Presenter();
         protected readonly Notifications Notified = new Notifications();
         protected readonly Detector Motion = new Detector();
-        protected readonly Scheduler Schedule = new Scheduler();
         protected readonly List<ActionsStatusMessage> ActionMessages = new List<ActionsStatusMessage>();
 
         protected CoreTestBase()
@@ -39,7 +38,6 @@ namespace HealthBattery.Tests
             Mvx.RegisterSingleton<IMvxViewPresenter>(Shown);
             Mvx.RegisterSingleton<INotificationService>(Notified);
             Mvx.RegisterSingleton<IMovementDetector>(Motion);
-            Mvx.RegisterSingleton<ISchedulerService>(Schedule);
             Mvx.Resolve<IMvxMessenger>().Subscribe<ActionsStatusMessage>(ActionMessages.Add);
         }
 
@@ -77,16 +75,6 @@ namespace HealthBattery.Tests
             public void ReInit(double reduceSpeed, double detectionLimit) { }
 
             public void Raise(bool isMovement) { OnMotion(this, isMovement); }
-        }
-
-        public class Scheduler : ISchedulerService
-        {
-            public int Inits;
-
-            public void InitScheduler() { Inits++; }
-            public void ScheduleAutoStartWeekNotifications() { }
-            public void ScheduleAutoStopWeekNotifications() { }
-            public void CancelAllSchedulerServiceNotifications() { }
         }
     }
 }
