@@ -91,7 +91,7 @@ namespace HealthBattery.Tests
             Assert.False(AppSettings.IsSnoozeVisible());
             Alarms.Fire(0);
             Assert.True(Shows("btnSkip") && Shows("btnCharge"));
-            Assert.False(Shows("btnSnooze"));
+            Assert.False(Shows("btnSnooze") || Find<Android.Widget.Button>("btnSnooze").Enabled);
 
             Tap("btnSkip");
             Tap("btnPlayStop");
