@@ -81,8 +81,9 @@ namespace HealthBattery.Core
                 case PlatformType.Anroid:
                     return true;
                 case PlatformType.iOS:
-                    // The parameter is cast to T. With a value-type T, a null parameter throws.
-                    return (_canExecute == null || _canExecute((T)parameter));
+                    // The parameter is turned into T as Execute does, so an int check gets the
+                    // converted number.
+                    return (_canExecute == null || _canExecute(typeof(T) == typeof(int) ? (T)(object)Convert.ToInt32(parameter) : (T)parameter));
                 default:
                     return true;
             }

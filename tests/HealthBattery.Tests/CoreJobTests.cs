@@ -24,14 +24,14 @@ namespace HealthBattery.Tests
             Assert.False(pushed.IsCompleted);
             var dialog = new TestDialog();
             dialog.LeftButtonCommand.Execute(null);
-            Assert.False(await pushed);
+            Assert.True(await pushed);
             Assert.Same(dialog, ((MvxClosePresentationHint)Shown.Hints.Single()).ViewModelToClose);
 
             var next = new SlideMenuViewModel().Push<TestDialog>();
             await Task.Delay(700);
             Assert.False(next.IsCompleted);
             dialog.LeftButtonCommand.Execute(null);
-            Assert.False(await next);
+            Assert.True(await next);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using HealthBattery.Core;
 using HealthBattery.Core.Enums;
+using HealthBattery.Core.Resources;
 using HealthBattery.Core.ViewModels;
 using HealthBattery.Core.ViewModels.Dialogs;
 using System.Collections.Generic;
@@ -29,6 +30,27 @@ namespace HealthBattery.Tests
             Assert.True(dialog.RightButtonVisible);
             dialog.Parameters = new Dictionary<string, string> { { "RightButtonVisible", false.ToString() } };
             Assert.False(dialog.RightButtonVisible);
+        }
+
+        [Fact]
+        public void AnIntCommandChecksTheConvertedParameterOnIOS()
+        {
+            AppRes.Platform = PlatformType.iOS;
+            var got = 0;
+            new CMvxCommand<int>(x => got = x, x => x > 2).Execute("3");
+            Assert.Equal(3, got);
+        }
+
+        [Fact]
+        public void TheSnoozeCommandsStoreTheirValueAndShowIt()
+        {
+            var advanced = new AdvancedSettingsViewModel();
+            advanced.CheckSnoozeNumberCommand.Execute("4.0");
+            Assert.Equal(4, AppSettings.GetSnoozeNumber());
+            var raised = new List<string>();
+            advanced.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            advanced.SnoozeTimeValueChangedCommand.Execute(new System.DateTime(2026, 1, 1, 0, 20, 0));
+            Assert.Contains("TextSnoozeTime", raised);
         }
 
         [Fact]

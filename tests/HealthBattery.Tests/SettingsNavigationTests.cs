@@ -53,6 +53,11 @@ namespace HealthBattery.Tests
             Tap("switchSound");
             Assert.False(AppSettings.IsNotificationSoundAllowed());
             Assert.Equal("Off", Text("txtSoundStatus"));
+            var settings = ((SettingsView)Top).SettingsViewModel;
+            settings.VibrateChecked = settings.VibrateChecked;
+            settings.EmptyChecked = settings.EmptyChecked;
+            Assert.Equal(settings.VibrateChecked, AppSettings.IsNotificationVibrateAllowed());
+            Assert.Equal(settings.EmptyChecked, AppSettings.IsBatteryEmptyNotificationAllowed());
             Tap("switchNotifications");
             Assert.False(AppSettings.IsNotificationsAllowed());
             Assert.Equal("Disabled", Text("txtNotificationsStatus"));
@@ -171,6 +176,9 @@ namespace HealthBattery.Tests
             var fragment = (Fragment)((SlideMenuView)Top).SupportFragmentManager.FindFragmentByTag(typeof(DaysOfWeekViewModel).ToString());
             presenter.ChangePresentation(new MvxClosePresentationHint(((DaysOfWeekView)fragment).ViewModel));
             Assert.IsType<BatteryView>(Top);
+
+            presenter.ChangePresentation(new ReplacePresentationParamHint<DaysOfWeekViewModel>(new { animation = "FromBottom" }));
+            Assert.NotNull(((SlideMenuView)Top).SupportFragmentManager.FindFragmentByTag(typeof(DaysOfWeekViewModel).ToString()));
         }
 
         [Fact]
@@ -180,7 +188,7 @@ namespace HealthBattery.Tests
             Launch();
             var daysOfWeek = typeof(DaysOfWeekViewModel);
             var request = new MvxViewModelRequest(daysOfWeek, null, null, null);
-            SlideMenuView.ChangePresentation(Top, BaseNavigationRootView.CommandType.Push, typeof(SlideMenuView), false, daysOfWeek, request);
+            SlideMenuView.ChangePresentation(Top, BaseNavigationRootView.CommandType.Push, typeof(SlideMenuView), false, daysOfWeek);
             var first = ((SlideMenuView)Top).SupportFragmentManager.FindFragmentByTag(daysOfWeek.ToString());
             SlideMenuView.ChangePresentation(Top, BaseNavigationRootView.CommandType.Push, typeof(SlideMenuView), false, daysOfWeek, request);
             Assert.Equal(1, BackStack);

@@ -296,11 +296,9 @@ namespace HealthBattery.Core.Resources
                 Text_Pressed = baseStyle.Text_Pressed;
                 Text_Disabled = baseStyle.Text_Disabled;
 
-                // The hint colours are taken from the base text colours, not from the base hint
-                // colours.
-                Text_Hint = baseStyle.Text;
-                Text_Hint_Pressed = baseStyle.Text_Pressed;
-                Text_Hint_Disabled = baseStyle.Text_Disabled;
+                Text_Hint = baseStyle.Text_Hint;
+                Text_Hint_Pressed = baseStyle.Text_Hint_Pressed;
+                Text_Hint_Disabled = baseStyle.Text_Hint_Disabled;
 
                 BorderColor = baseStyle.BorderColor;
                 BorderColor_Pressed = baseStyle.BorderColor_Pressed;

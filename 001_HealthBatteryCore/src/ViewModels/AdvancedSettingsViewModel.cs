@@ -59,10 +59,11 @@ namespace HealthBattery.Core.ViewModels
             {
                 _checkSnoozeNumberCommand = _checkSnoozeNumberCommand ?? new CMvxCommand<string>(value => 
                 {
-                    // Hack for Android, becouse int.TryParse doesn't parse string with point like "2.0"
+                    // Hack for Android, becouse int.TryParse doesn't parse string with point like "2.0":
+                    // the part from the point on is dropped
                     if (AppRes.Platform == PlatformType.Anroid)
                     {
-                        value = value.Replace('.', ',');
+                        value = value.Split('.')[0];
                     }
 
                     int intValue;
@@ -325,8 +326,7 @@ namespace HealthBattery.Core.ViewModels
         {
 
             get {
-                // The mode is marked custom before the snooze length is saved. TextSnoozeTime gets
-                // no change notification from the SnoozeTime setter.
+                // The mode is marked custom before the snooze length is saved.
                 _snoozeTimeValueChangedCommand = _snoozeTimeValueChangedCommand ?? new CMvxCommand<DateTime>(obj => {
 					SetCustomMode();
                     SnoozeTime = obj.ToMiliseconds();
@@ -409,6 +409,7 @@ namespace HealthBattery.Core.ViewModels
                 _snoozeTime = value;
                 AppSettings.SetSnoozeTime(value);
                 RaisePropertyChanged(() => SnoozeTime);
+                RaisePropertyChanged(() => TextSnoozeTime);
             }
         }
 

@@ -99,6 +99,9 @@ namespace HealthBattery.Core.ViewModels
         public BatteryViewModel()
         {
             _movementDetectionService = Mvx.Resolve<IMovementDetectionService>();
+            // The scheduler may be absent, leaving the field null; it is resolved before the
+            // IsMovementServiceRunning assignment below, so that check sees it.
+            Mvx.TryResolve<ISchedulerService>(out _schedulerService);
             var messenger = Mvx.Resolve<IMvxMessenger>();
             _batteryLevelMessageToken = messenger.Subscribe<BatteryLevelMessage>(OnBatteryLevelChangedMessage);
             _actionsStatusMessageToken = messenger.Subscribe<ActionsStatusMessage>(OnActionsStatusChangedMessage);
@@ -111,11 +114,6 @@ namespace HealthBattery.Core.ViewModels
             // This cached value is not read by the getter, which recomputes from the three button
             // properties.
             _isForegroundNotificationViewVisible = _isSkipButtonVisible || _isSnoozeButtonVisible || _isChargeButtonVisible;
-
-            // The scheduler may be absent, leaving the field null; the earlier
-            // IsMovementServiceRunning assignment runs before this resolve, so its check sees no
-            // scheduler.
-            Mvx.TryResolve<ISchedulerService>(out _schedulerService);
         }
 
         private void CheckSchedulerServiceNotificationStatus(bool value)

@@ -148,6 +148,7 @@ namespace HealthBattery.Core.ViewModels
                 _drainTime = value;
                 AppSettings.SetDrainTime(value);
                 RaisePropertyChanged(() => DrainTime);
+                RaisePropertyChanged(() => TextDrainTime);
             }
         }
 
@@ -178,6 +179,7 @@ namespace HealthBattery.Core.ViewModels
 
                 AppSettings.SetChargeTime(value);
                 RaisePropertyChanged(() => ChargeTime);
+                RaisePropertyChanged(() => TextChargeInTime);
             }
         }
 
@@ -465,7 +467,7 @@ namespace HealthBattery.Core.ViewModels
                 {
                     SetCustomMode();
                 }
-                if (AppSettings.IsNotificationVibrateAllowed())
+                if (!value)
                 {
                     AppSettings.SetNotificationVibrateAllowed(false);
                     _vibrateChecked = value;
@@ -503,7 +505,7 @@ namespace HealthBattery.Core.ViewModels
                 {
                     SetCustomMode();
                 }
-                if (AppSettings.IsBatteryEmptyNotificationAllowed())
+                if (!value)
                 {
                     AppSettings.SetBatteryEmptyNotificationAllowed(false);
                     _emptyChecked = value;

@@ -51,14 +51,12 @@ namespace HealthBattery.Droid.Helpers
 
                 presentationParamHint.Type = GetInterfaceType(presentationParamHint.Type);
 
-                // This request is built but never passed on; the push below gets null for the view
-                // model type and the request.
                 var request = new MvxViewModelRequest(presentationParamHint.Type,
                                                       new MvxBundle(presentationParamHint.NavigationParameters), null,
                                                       null);
 
                 SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
-                                                 null, null, null);
+                                                 null, presentationParamHint.Type, request);
             }
             else if (hint is ReplacePresentationHint)
             {
@@ -126,7 +124,7 @@ namespace HealthBattery.Droid.Helpers
                 // Looks for implementations only in assemblies whose name contains "LT.".
                 var types = AppDomain.CurrentDomain.GetAssemblies()
                                      .Where(x => x.FullName.Contains("LT.")).SelectMany(s => s.GetTypes()).ToList();
-                var result = types.Where(p => (viewModelType.IsAssignableFrom(p) && !p.IsInterface)).ToList();
+                var result = types.Where(p => (viewModelType.IsAssignableFrom(p) && !p.IsInterface && !p.IsAbstract)).ToList();
                 if (result.Any())
                 {
                     // When several classes implement the type, the first one in assembly and type

@@ -148,8 +148,9 @@ namespace HealthBattery.Droid.Views
                         NavigationAnim navAnim;
                         
                         // The optional "animation" parameter must parse as a NavigationAnim name.
-                        // Otherwise no custom animation is set and the default transition is used.
-                        if (request.ParameterValues.ContainsKey("animation") && Enum.TryParse<NavigationAnim>(request.ParameterValues["animation"], out navAnim))
+                        // Otherwise, or with no request, no custom animation is set and the default
+                        // transition is used.
+                        if (request != null && request.ParameterValues.ContainsKey("animation") && Enum.TryParse<NavigationAnim>(request.ParameterValues["animation"], out navAnim))
                         {
                             switch (navAnim)
                             {

@@ -35,10 +35,6 @@ namespace HealthBattery.Droid.Views
             txtDrainTime = FindViewById<TextView>(Resource.Id.txtDrainTime);
             txtDrainTime.Click += (sender, e) => this.ShowTimePicker(SettingsViewModel.DrainTime, SettingsViewModel.DrainTimeValueChangedCommand);
 
-            // The view model notifies ChargeTime and DrainTime, not their texts
-            SettingsViewModel.PropertyChanged += (sender, e) => UpdateTimes();
-            UpdateTimes();
-
             ActionBarHelper.InitAppsActionBar(SupportActionBar, AppRes.Strings.Settings);
         }
 
@@ -47,12 +43,6 @@ namespace HealthBattery.Droid.Views
             base.OnRestart();
             // Advanced settings may have turned the mode Custom while this screen was away.
             SettingsViewModel.UpdateModeString();
-        }
-
-        private void UpdateTimes()
-        {
-            txtChargeTime.Text = SettingsViewModel.TextChargeInTime;
-            txtDrainTime.Text = SettingsViewModel.TextDrainTime;
         }
     }
 }

@@ -29,9 +29,6 @@ namespace HealthBattery.Core.ViewModels.Dialogs
         private static bool? _choice;
         public BaseDialogViewModel()
         {
-            // Each new dialog clears any earlier answer, so a waiter sees only the answer from
-            // this dialog.
-            BooleanResult = null;
         }
 
         public Dictionary<string, string> Parameters
@@ -86,9 +83,9 @@ namespace HealthBattery.Core.ViewModels.Dialogs
         {
             get
             {
-                // The left button records false before closing, which releases any caller waiting
-                // in BooleanResultTask.
-                _leftButtonCommand = _leftButtonCommand ?? new CMvxCommand(() => { BooleanResult = false; Pop(); });
+                // The left button (Yes) records true before closing, which releases any caller
+                // waiting in BooleanResultTask.
+                _leftButtonCommand = _leftButtonCommand ?? new CMvxCommand(() => { BooleanResult = true; Pop(); });
                 return _leftButtonCommand;
             }
         }
@@ -114,11 +111,13 @@ namespace HealthBattery.Core.ViewModels.Dialogs
         protected static bool? BooleanResult { get => _choice; set => _choice = value; }
 
         /// <summary>
-        /// Polls every 500 ms until an answer is set, then resets it to null so the next dialog
+        /// Clears any earlier answer, so the waiter sees only an answer given after it starts, then
+        /// polls every 500 ms until an answer is set and resets it to null so the next dialog
         /// starts clean. If no answer is ever set, the task never completes.
         /// </summary>
         public static async Task<bool> BooleanResultTask()
         {
+            BooleanResult = null;
             while (BooleanResult == null)
             {
                 await Task.Delay(500);
