@@ -54,10 +54,13 @@ namespace HealthBattery.Tests
             Assert.False(AppSettings.IsNotificationSoundAllowed());
             Assert.Equal("Off", Text("txtSoundStatus"));
             var settings = ((SettingsView)Top).SettingsViewModel;
+            var stored = new[] { false, AppSettings.IsNotificationVibrateAllowed(), AppSettings.IsBatteryEmptyNotificationAllowed(), AppSettings.IsBatteryFullNotificationAllowed() };
+            settings.SoundChecked = settings.SoundChecked;
             settings.VibrateChecked = settings.VibrateChecked;
             settings.EmptyChecked = settings.EmptyChecked;
-            Assert.Equal(settings.VibrateChecked, AppSettings.IsNotificationVibrateAllowed());
-            Assert.Equal(settings.EmptyChecked, AppSettings.IsBatteryEmptyNotificationAllowed());
+            settings.FullChecked = settings.FullChecked;
+            Assert.Equal(stored, new[] { AppSettings.IsNotificationSoundAllowed(), AppSettings.IsNotificationVibrateAllowed(), AppSettings.IsBatteryEmptyNotificationAllowed(), AppSettings.IsBatteryFullNotificationAllowed() });
+            Assert.Equal(stored, new[] { settings.SoundChecked, settings.VibrateChecked, settings.EmptyChecked, settings.FullChecked });
             Tap("switchNotifications");
             Assert.False(AppSettings.IsNotificationsAllowed());
             Assert.Equal("Disabled", Text("txtNotificationsStatus"));

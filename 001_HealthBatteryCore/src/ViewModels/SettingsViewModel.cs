@@ -427,9 +427,8 @@ namespace HealthBattery.Core.ViewModels
                 {
                     SetCustomMode();
                 }
-                // Toggles the stored flag whatever value comes in. The field then follows the
-                // stored flag.
-                if (AppSettings.IsNotificationSoundAllowed())
+                // The stored flag and the field take the value that comes in.
+                if (!value)
                 {
                     AppSettings.SetNotificationSoundAllowed(false);
                     _soundChecked = false;
@@ -546,8 +545,8 @@ namespace HealthBattery.Core.ViewModels
                 {
                     SetCustomMode();
                 }
-                // Same toggle as SoundChecked: storage is flipped and the field follows it.
-                if (AppSettings.IsBatteryFullNotificationAllowed())
+                // As SoundChecked: storage and the field take the value that comes in.
+                if (!value)
                 {
                     AppSettings.SetBatteryFullNotificationAllowed(false);
                     _fullChecked = false;
