@@ -182,6 +182,8 @@ namespace HealthBattery.Tests
 
             presenter.ChangePresentation(new ReplacePresentationParamHint<DaysOfWeekViewModel>(new { animation = "FromBottom" }));
             Assert.NotNull(((SlideMenuView)Top).SupportFragmentManager.FindFragmentByTag(typeof(DaysOfWeekViewModel).ToString()));
+            presenter.ChangePresentation(new ReplacePresentationParamHint<SettingsViewModel>(new { animation = "FromBottom" }));
+            Assert.IsType<SettingsView>(Top);
         }
 
         [Fact]

@@ -55,8 +55,16 @@ namespace HealthBattery.Droid.Helpers
                                                       new MvxBundle(presentationParamHint.NavigationParameters), null,
                                                       null);
 
-                SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
-                                                 null, presentationParamHint.Type, request);
+                // As with ReplacePresentationHint, a view that is not a fragment gets its own activity.
+                if (IsFragmentView(presentationParamHint.Type))
+                {
+                    SlideMenuView.ChangePresentation(Activity, BaseNavigationRootView.CommandType.Push, mainType,
+                                                     null, presentationParamHint.Type, request);
+                }
+                else
+                {
+                    base.Show(request);
+                }
             }
             else if (hint is ReplacePresentationHint)
             {
