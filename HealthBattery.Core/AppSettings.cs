@@ -230,9 +230,9 @@ namespace HealthBattery.Core
 			return Settings.Local.Get(SNOOZE_ALLOWED, false);
 		}
 
-        public static  void SetSnoozeVisible(bool allow)
+        public static  void SetSnoozeVisible(bool visible)
 		{
-		   Settings.Local.Set(SNOOZE_VISIBLE, allow);
+		   Settings.Local.Set(SNOOZE_VISIBLE, visible);
 		}
 
         public static  bool IsSnoozeVisible()
@@ -381,9 +381,9 @@ namespace HealthBattery.Core
 			return Settings.Local.Get (THRESHOLD, 0);
 		}
         
-        public static  void SetAccelReduceSpeed(float threshold)
+        public static  void SetAccelReduceSpeed(float reduceSpeed)
 		{
-		   Settings.Local.Set(ACCEL_REDUCE_SPEED, threshold);
+		   Settings.Local.Set(ACCEL_REDUCE_SPEED, reduceSpeed);
 		}
 
         public static  float GetAccelReduceSpeed()
@@ -395,16 +395,16 @@ namespace HealthBattery.Core
         /// The limit is kept per platform; on a platform other than the two checked, nothing is
         /// stored.
         /// </summary>
-        public static  void SetAccelDetectionLimit(float threshold)
+        public static  void SetAccelDetectionLimit(float detectionLimit)
 		{
 		    var platform = Resources.AppRes.Platform;
 		    if (platform == HealthBattery.Core.Resources.PlatformType.iOS)
 		    {
-		       Settings.Local.Set(ACCEL_DETECTION_LIMIT_IOS, threshold);
+		       Settings.Local.Set(ACCEL_DETECTION_LIMIT_IOS, detectionLimit);
 		    }
 		    if (platform == HealthBattery.Core.Resources.PlatformType.Anroid)
 		    {
-		       Settings.Local.Set(ACCEL_DETECTION_LIMIT_DROID, threshold);
+		       Settings.Local.Set(ACCEL_DETECTION_LIMIT_DROID, detectionLimit);
 		    }
 		}
 

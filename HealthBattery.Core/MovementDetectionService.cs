@@ -93,7 +93,7 @@ namespace HealthBattery.Core
 		{
 		    long now = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 		    var interval = now - _lastUpdateTime;
-		    var interval2 = now - _lastChargeTime;
+		    var intervalFromLastCharge = now - _lastChargeTime;
 		
 		    if (isMovement)
 		    {
@@ -122,7 +122,7 @@ namespace HealthBattery.Core
 		          ProcessBatteryLevel(true, interval);
 		          UpdateBatteryStatus(true, now);
 		       }
-		       if (interval2 > INERT_CHARGE_INTERVAL)
+		       if (intervalFromLastCharge > INERT_CHARGE_INTERVAL)
 		       {
 		           UpdateBatteryStatus(false, now);
 		       }

@@ -45,8 +45,8 @@ namespace HealthBattery.Droid
             // IoC container, the messenger plugin and type registrations itself when none exist.
             if (MvxSingleton<IMvxIoCProvider>.Instance == null)
             {
-                var setup = MvxSimpleIoCContainer.Initialize();
-                Mvx.RegisterSingleton<IMvxIoCProvider>(setup);
+                var iocProvider = MvxSimpleIoCContainer.Initialize();
+                Mvx.RegisterSingleton<IMvxIoCProvider>(iocProvider);
 
                 var loader = new PluginLoader();
                 loader.EnsureLoaded();

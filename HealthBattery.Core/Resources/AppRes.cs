@@ -37,7 +37,7 @@ namespace HealthBattery.Core.Resources
                 PrimaryBrand = new XColor(0, 0, 0);
                 ClassComponent = new XColor(91, 146, 26);
                 DrawerLinkSeparator = new XColor(67, 215, 78);
-                SildeMenuBackgroundColor = new XColor(21, 21, 21);
+                SlideMenuBackgroundColor = new XColor(21, 21, 21);
                 HamburgerMenuColor = new XColor(153, 153, 153);
                 HamburgerMenuPressedColor = new XColor(180, 180, 180);
                 DrawerSeparator = new XColor(82, 84, 84);
@@ -66,7 +66,7 @@ namespace HealthBattery.Core.Resources
             public static XColor ClassComponent { get; set; }
             public static XColor DrawerLinkSeparator { get; set; }
 
-            public static XColor SildeMenuBackgroundColor { get; set; }
+            public static XColor SlideMenuBackgroundColor { get; set; }
             public static XColor HamburgerMenuColor { get; set; }
             public static XColor HamburgerMenuPressedColor { get; set; }
             public static XColor DrawerSeparator { get; set; }

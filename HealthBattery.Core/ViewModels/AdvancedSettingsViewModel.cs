@@ -197,12 +197,12 @@ namespace HealthBattery.Core.ViewModels
             }
         }
 
-        CMvxCommand _instantFullChargeStatus;
+        CMvxCommand _switchInstantFullChargeCommand;
         [JsonIgnore]
         public ICommand SwitchInstantFullChargeCommand {
             get
             {
-                _instantFullChargeStatus = _instantFullChargeStatus ?? new CMvxCommand(() => {
+                _switchInstantFullChargeCommand = _switchInstantFullChargeCommand ?? new CMvxCommand(() => {
 					SetCustomMode();
 
                     if (AppSettings.IsInstantChargeAllowed())
@@ -216,7 +216,7 @@ namespace HealthBattery.Core.ViewModels
                         InstantFullChargeEnabled = true;
                     }
                 }, CanExecuteCommand);
-                return _instantFullChargeStatus; 
+                return _switchInstantFullChargeCommand; 
             }
         }
 

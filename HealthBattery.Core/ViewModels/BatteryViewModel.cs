@@ -22,7 +22,7 @@ namespace HealthBattery.Core.ViewModels
 
         private string _batteryLevel;
         private string _batteryStatus;
-        private bool _isMovemenetServiceRunning;
+        private bool _isMovementServiceRunning;
         private CMvxCommand _startStopBatteryCommand;
         private CMvxCommand _snoozeCommand;
         private CMvxCommand _skipCommand;
@@ -84,10 +84,10 @@ namespace HealthBattery.Core.ViewModels
 
         public bool IsMovementServiceRunning
         {
-            get { return _isMovemenetServiceRunning; }
+            get { return _isMovementServiceRunning; }
             set
             {
-                _isMovemenetServiceRunning = value;
+                _isMovementServiceRunning = value;
                 RaisePropertyChanged(() => IsMovementServiceRunning);
                 // On iOS every assignment, including the one in the constructor, replaces the
                 // scheduled week notifications.

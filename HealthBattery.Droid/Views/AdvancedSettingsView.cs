@@ -17,7 +17,7 @@ namespace HealthBattery.Droid.Views
         private Android.Widget.TextView txtSnoozeTime;
         private Android.Widget.TextView txtStartAtTime;
         private Android.Widget.TextView txtStopAtTime;
-        private Android.Widget.NumberPicker np;
+        private Android.Widget.NumberPicker numberPickerPulse;
         public AdvancedSettingsViewModel AdvancedSettingsViewModel
         { 
             get { return (AdvancedSettingsViewModel)ViewModel; }
@@ -29,17 +29,17 @@ namespace HealthBattery.Droid.Views
 
             SetContentView(Resource.Layout.AdvancedSettingsView);
 
-            np = FindViewById<Android.Widget.NumberPicker>(Resource.Id.numberPickerPulse);
+            numberPickerPulse = FindViewById<Android.Widget.NumberPicker>(Resource.Id.numberPickerPulse);
             // The snooze count is limited to 1 to 10.
-            np.MaxValue = 10;
-            np.MinValue = 1;
+            numberPickerPulse.MaxValue = 10;
+            numberPickerPulse.MinValue = 1;
             // The stored value is read before ValueChanged is attached, so setting it here does
             // not write back to the view model.
-            np.Value = SnoozeNumber;
-            np.ValueChanged += SnoozeCount_NumberPickerCallback;
+            numberPickerPulse.Value = SnoozeNumber;
+            numberPickerPulse.ValueChanged += SnoozeCount_NumberPickerCallback;
             // Blocking descendant focus stops the keyboard from opening for the picker's text
             // field.
-            np.DescendantFocusability = Android.Views.DescendantFocusability.BlockDescendants;
+            numberPickerPulse.DescendantFocusability = Android.Views.DescendantFocusability.BlockDescendants;
 
             // Settings button which opens the TimePicker for Snooze time in ViewModel
             txtSnoozeTime = FindViewById<Android.Widget.TextView>(Resource.Id.txtSnoozeTime);
@@ -69,7 +69,7 @@ namespace HealthBattery.Droid.Views
         {
             // Handlers are detached while the activity is stopped and attached again in OnRestart.
             txtSnoozeTime.Click -= txtSnoozeTime_Click;
-            np.ValueChanged -= SnoozeCount_NumberPickerCallback;
+            numberPickerPulse.ValueChanged -= SnoozeCount_NumberPickerCallback;
             txtStartAtTime.Click -= txtStartAtTime_Click;
             txtStopAtTime.Click -= txtStopAtTime_Click;
 
@@ -81,7 +81,7 @@ namespace HealthBattery.Droid.Views
             base.OnRestart();
 
             txtSnoozeTime.Click += txtSnoozeTime_Click;
-            np.ValueChanged += SnoozeCount_NumberPickerCallback;
+            numberPickerPulse.ValueChanged += SnoozeCount_NumberPickerCallback;
             txtStartAtTime.Click += txtStartAtTime_Click;
             txtStopAtTime.Click += txtStopAtTime_Click;
         }
@@ -97,9 +97,9 @@ namespace HealthBattery.Droid.Views
             set
             {
                 AdvancedSettingsViewModel.SnoozeNumber = value;
-                // Writing np.Value from code does not raise ValueChanged, so the callback and this
+                // Writing numberPickerPulse.Value from code does not raise ValueChanged, so the callback and this
                 // setter do not loop.
-                np.Value = SnoozeNumber;
+                numberPickerPulse.Value = SnoozeNumber;
             }
         }
 
