@@ -33,7 +33,7 @@ namespace HealthBattery.Core
             AppSettings.SetNotificationsAllowed(true);
             AppSettings.SetSchedulingAllowed(true);
 
-            AppSettings.SetBatterylevel(100);
+            AppSettings.SetBatterylevel(AppSettings.DEFAULT_BATTERY_LEVEL);
             AppSettings.SetBatteryEmptyNotificationAllowed(true);
             AppSettings.SetBatteryFullNotificationAllowed(true);
             AppSettings.SetDefaultNotificationFirstStart(true);

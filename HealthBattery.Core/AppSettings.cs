@@ -95,7 +95,6 @@ namespace HealthBattery.Core
         public static  void SetBatterylevel(double batteryLevel)
 		{
 		   Settings.Local.Set(BATTERY_LEVEL, batteryLevel);
-            var isContains = Settings.Local.Contains(BATTERY_LEVEL);
 		}
         
         public static double GetBatteryLevel()
@@ -110,8 +109,7 @@ namespace HealthBattery.Core
 
         public static  long GetChargeTime()
 		{
-		long time = Settings.Local.Get(CHARGE_TIME, DEFAULT_CHARGE_TIME);
-		return time;
+		return Settings.Local.Get(CHARGE_TIME, DEFAULT_CHARGE_TIME);
 		}
 
         public static  void SetDrainTime(long drainTime)
@@ -121,8 +119,7 @@ namespace HealthBattery.Core
 
         public static  long GetDrainTime()
 		{
-		long time = Settings.Local.Get(DRAIN_TIME, DEFAULT_DRAIN_TIME);
-		return time;
+		return Settings.Local.Get(DRAIN_TIME, DEFAULT_DRAIN_TIME);
 		}
         
         public static  void SetNotificationsAllowed(bool allow)
@@ -186,8 +183,7 @@ namespace HealthBattery.Core
 
         public static  bool IsAutoStart()
 		{
-			bool autoStart = Settings.Local.Get(AUTO_START, false);
-			return autoStart;
+			return Settings.Local.Get(AUTO_START, false);
 		}
 
         public static  void SetAutoStartAt(long autoStartAt)
@@ -267,8 +263,7 @@ namespace HealthBattery.Core
 
         public static  long GetSnoozeTime()
 		{
-		long time = Settings.Local.Get (SNOOZE_TIME, DEFAULT_SNOOZE_TIME);
-		return time;
+		return Settings.Local.Get (SNOOZE_TIME, DEFAULT_SNOOZE_TIME);
 		}
         
 		/// <summary>
@@ -318,8 +313,7 @@ namespace HealthBattery.Core
         /// </summary>
         public static DifficultyType GetModeId()
 		{
-		DifficultyType type = Settings.Local.Get(MODE_ID, default(DifficultyType));
-			return type;
+			return Settings.Local.Get(MODE_ID, default(DifficultyType));
 		}
 
         /// <summary>
@@ -354,8 +348,7 @@ namespace HealthBattery.Core
 		
 		public static  int GetSnoozeNumber()
 		{
-		int snoozeNumber = Settings.Local.Get (SNOOZE_NUMBER, 0);
-		return snoozeNumber;
+		return Settings.Local.Get (SNOOZE_NUMBER, 0);
 		}
 
         public static  int GetSnoozeCount()
@@ -446,8 +439,7 @@ namespace HealthBattery.Core
         /// </summary>
         public static  ObservableCollection<bool> GetDoWs()
 		{
-		ObservableCollection<bool> doWs = Settings.Local.Get<ObservableCollection<bool>>(AUTO_START_DAYS, null);
-		return doWs;
+		return Settings.Local.Get<ObservableCollection<bool>>(AUTO_START_DAYS, null);
 		}
 
         public static void SetFirstStart(bool value)

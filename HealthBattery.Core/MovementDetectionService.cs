@@ -290,8 +290,8 @@ namespace HealthBattery.Core
 		
 		public void ReInit()
 		{
-			float speed = (float)AppSettings.GetAccelReduceSpeed();
-			float limit =(float)AppSettings.GetAccelDetectionLimit();
+			float speed = AppSettings.GetAccelReduceSpeed();
+			float limit = AppSettings.GetAccelDetectionLimit();
 			_movementDetector.ReInit(speed, limit);
 		}
 		

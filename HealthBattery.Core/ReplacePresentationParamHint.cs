@@ -16,9 +16,7 @@ namespace HealthBattery.Core
         public ReplacePresentationParamHint(Type type,object passedParams)
         {
             Type = type;
-            var type2 = passedParams.GetType();
-            var properties = type2.GetProperties();
-            NavigationParameters = properties
+            NavigationParameters = passedParams.GetType().GetProperties()
             .ToDictionary(x => x.Name, y => y.GetValue(passedParams, null).ToString());
 
         }

@@ -37,8 +37,7 @@ namespace HealthBattery.Core
             // soon as the show request is made.
             if (typeof(TViewModel).GetInterfaces().Contains(typeof(IDialogNavigation)))
             {
-                var booleanResult = await BaseDialogViewModel.BooleanResultTask();
-                return booleanResult;
+                return await BaseDialogViewModel.BooleanResultTask();
             }
 
             return true;

@@ -127,8 +127,8 @@ namespace HealthBattery.Droid
 
             // The space left below the button. For example, a 1920 px screen with a 200 px button
             // at y 920 gives 800, so dy is 400 and the move is about 266 px.
-            int height = metrics.HeightPixels - (btn.MeasuredHeight) - location[1];
-            int dy = ((height) / 2);
+            int height = metrics.HeightPixels - btn.MeasuredHeight - location[1];
+            int dy = height / 2;
 
             AnimationSet set = new AnimationSet(true);
             set.FillAfter = true;

@@ -367,9 +367,7 @@ namespace HealthBattery.Droid
         {
             // Settings are read when ReInit runs, so changes reach the detector only after a
             // reinit.
-            var ACCELERATOR_SPEED = AppSettings.GetAccelReduceSpeed();
-            var ACCELERATOR_THRESHOLD = AppSettings.GetAccelDetectionLimit();
-            _movementDetector.ReInit(ACCELERATOR_SPEED, ACCELERATOR_THRESHOLD);
+            _movementDetector.ReInit(AppSettings.GetAccelReduceSpeed(), AppSettings.GetAccelDetectionLimit());
         }
 
         /// <summary>

@@ -32,10 +32,7 @@ namespace HealthBattery.Droid
 			daysOfWeek.Add(new DayOfWeekViewModel { Day = "Saturday", IsChecked = false, DayId = DayOfWeeks.Saturday, });
 			daysOfWeek.Add(new DayOfWeekViewModel { Day = "Sunday", IsChecked = false, DayId = DayOfWeeks.Sunday, });
 
-			var daysSelected = daysOfWeek;
-
-			var daysOfWeekScheduleHelper = new DayOfWeekScheduleHelper();
-			daysSelected = daysOfWeekScheduleHelper.GetDaysOfWeek(daysSelected);
+			var daysSelected = new DayOfWeekScheduleHelper().GetDaysOfWeek(daysOfWeek);
 
 			var days = new ObservableCollection<bool>();
 			foreach (DayOfWeekViewModel item in daysSelected)
@@ -171,15 +168,8 @@ namespace HealthBattery.Droid
 		{
 			var daysSelected = GetDaysSelected();
 
-			long currentTime = AppSettings.GetAutoStartAt();
-			long currentEndTime = AppSettings.GetAutoStopAt();
-
-
-			var startDate = DateTime.Now.Date;
-			startDate = startDate.AddMilliseconds(currentTime);
-
-			var endDate = DateTime.Now.Date;
-			endDate = endDate.AddMilliseconds(currentEndTime);
+			var startDate = DateTime.Now.Date.AddMilliseconds(AppSettings.GetAutoStartAt());
+			var endDate = DateTime.Now.Date.AddMilliseconds(AppSettings.GetAutoStopAt());
 
 			// Uses strict comparisons against today's times, so a stop time earlier than the start
 			// time never counts as active.
@@ -256,11 +246,7 @@ namespace HealthBattery.Droid
 				}
 			};
 
-			var daysSelected = daysOfWeek;
-
-			var daysOfWeekScheduleHelper = new DayOfWeekScheduleHelper();
-			daysSelected = daysOfWeekScheduleHelper.GetDaysOfWeek(daysSelected);
-			return daysSelected;
+			return new DayOfWeekScheduleHelper().GetDaysOfWeek(daysOfWeek);
 		}
 
 		public void SetContext(object context)
@@ -310,7 +296,7 @@ namespace HealthBattery.Droid
 
 			// From API 19, Set may be delivered late, so SetExact keeps the time exact; older
 			// versions fire at the exact time with Set.
-			if ((int)Build.VERSION.SdkInt >= 19)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
 			{
 				GetAlarmManager(context).SetExact(AlarmType.RtcWakeup, date.TimeInMillis, pendingIntent);
 			}
@@ -322,8 +308,7 @@ namespace HealthBattery.Droid
 
 		private PendingIntent BuildServicePendingIntent(Context context, bool stopService)
 		{
-			var startType = typeof(MovementDetectionServiceDroid);
-			var intent = new Intent(context, startType);
+			var intent = new Intent(context, typeof(MovementDetectionServiceDroid));
 
 			if (stopService)
 				intent.SetAction(MovementDetectionServiceDroid.ACTION_STOP_SERVICE);

@@ -49,13 +49,10 @@ namespace HealthBattery.Core.Helpers
 
             // Matching is on the simple type name, so when several types share a name the first
             // one found wins.
-            var types = (from a in assemblies
-                         from t in a.GetTypes()
-                         where t.Name == name
-                         select t).FirstOrDefault();
-
-
-            return types;
+            return (from a in assemblies
+                    from t in a.GetTypes()
+                    where t.Name == name
+                    select t).FirstOrDefault();
         }
 
         /// <summary>

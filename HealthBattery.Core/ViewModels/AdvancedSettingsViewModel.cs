@@ -67,10 +67,9 @@ namespace HealthBattery.Core.ViewModels
                     }
 
                     int intValue;
-                    var result = int.TryParse(value, out intValue);
                     // An empty or unparsable entry keeps the stored snooze count, so a bad value
                     // never overwrites it.
-                    if (!result)
+                    if (!int.TryParse(value, out intValue))
                     {
                         intValue = AppSettings.GetSnoozeNumber();
                     }

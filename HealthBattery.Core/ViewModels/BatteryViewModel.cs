@@ -244,8 +244,7 @@ namespace HealthBattery.Core.ViewModels
             {
 				// Uses the properties, not fields, so a button disallowed in settings does not
 				// make the panel visible.
-				bool visibility = IsSkipButtonVisible || IsSnoozeButtonVisible || IsChargeButtonVisible;
-                return visibility;
+				return IsSkipButtonVisible || IsSnoozeButtonVisible || IsChargeButtonVisible;
             }
             set {
 				_isForegroundNotificationViewVisible = value;

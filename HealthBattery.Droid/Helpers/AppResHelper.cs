@@ -21,9 +21,7 @@ namespace HealthBattery.Droid.Helpers
                 name = AppRes.Images.GetImage(drawableName);
             }
 
-            var id = Application.Context.Resources.GetIdentifier(name, "drawable", Application.Context.PackageName);
-
-            return id;
+            return Application.Context.Resources.GetIdentifier(name, "drawable", Application.Context.PackageName);
         }
 
         /// <summary>

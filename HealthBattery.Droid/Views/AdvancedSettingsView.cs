@@ -105,8 +105,8 @@ namespace HealthBattery.Droid.Views
 
         private void UpdateTimeSnoozeTime()
         {
-            txtSnoozeTime.Text = ((AdvancedSettingsViewModel)ViewModel).TextSnoozeTime;
-            SnoozeNumber = ((AdvancedSettingsViewModel)ViewModel).SnoozeNumber;
+            txtSnoozeTime.Text = AdvancedSettingsViewModel.TextSnoozeTime;
+            SnoozeNumber = AdvancedSettingsViewModel.SnoozeNumber;
         }
 
 
@@ -116,7 +116,7 @@ namespace HealthBattery.Droid.Views
         /// </summary>
         public long SnoozeTime
         {
-            get { return ((AdvancedSettingsViewModel) ViewModel).SnoozeTime; }
+            get { return AdvancedSettingsViewModel.SnoozeTime; }
             set
             {
                 AdvancedSettingsViewModel.SnoozeTime = value;

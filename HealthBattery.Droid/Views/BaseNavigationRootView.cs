@@ -57,7 +57,7 @@ namespace HealthBattery.Droid.Views
 		{
 			var intent = new Intent(context, rootType);
 			intent.AddFlags(ActivityFlags.SingleTop);
-			intent.PutExtra(COMMAND, ((int)command));
+			intent.PutExtra(COMMAND, (int)command);
 			if (viewModelType != null)
 			{
 				intent.PutExtra(VIEW_MODEL_TYPE, viewModelType.AssemblyQualifiedName);
@@ -279,8 +279,7 @@ namespace HealthBattery.Droid.Views
 				return null;
 			}
 			var serializer = Mvx.Resolve<IMvxNavigationSerializer>();
-			var request = serializer.Serializer.DeserializeObject<MvxViewModelRequest>(str);
-			return request;
+			return serializer.Serializer.DeserializeObject<MvxViewModelRequest>(str);
 		}
 
 		#endregion

@@ -10,7 +10,6 @@ namespace Acr.Settings
     {
         T Get<T>(string key, T defaultValue = default(T));
         void Set<T>(string key, T value);
-        bool Contains(string key);
     }
 
     public static class Settings
@@ -47,11 +46,6 @@ namespace Acr.Settings
             {
                 Values[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
                 File.WriteAllText(FilePath, Values.ToString(Formatting.Indented));
-            }
-
-            public bool Contains(string key)
-            {
-                return Values[key] != null;
             }
         }
     }

@@ -37,6 +37,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
         Lollipop = 21,
     }
 

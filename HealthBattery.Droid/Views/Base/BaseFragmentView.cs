@@ -34,9 +34,7 @@ namespace HealthBattery.Droid.Views.Base
             base.OnCreateView(inflater, container, savedInstanceState);
 
             // The base result is discarded; only the bound inflation of LayoutId is returned.
-            var view = this.BindingInflate(LayoutId, container, false);
-
-            return view;
+            return this.BindingInflate(LayoutId, container, false);
         }
 
 
