@@ -97,8 +97,8 @@ namespace HealthBattery.Droid.Views
             set
             {
                 AdvancedSettingsViewModel.SnoozeNumber = value;
-                // Writing numberPickerPulse.Value from code does not raise ValueChanged, so the callback and this
-                // setter do not loop.
+                // Writing numberPickerPulse.Value from code does not raise ValueChanged, so the
+                // callback and this setter do not loop.
                 numberPickerPulse.Value = SnoozeNumber;
             }
         }

@@ -77,7 +77,7 @@ namespace Device
                     picker.SetTimeAndConfirm(int.Parse(words[1]), int.Parse(words[2]));
                     break;
                 case "back":
-                    Top();
+                    Top(); // fails on the home screen, as the other commands do
                     Application.PressBack();
                     break;
                 case "open":

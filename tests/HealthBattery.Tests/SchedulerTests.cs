@@ -22,7 +22,6 @@ namespace HealthBattery.Tests
             return (long)time.TotalMilliseconds;
         }
 
-        /// <summary>The stored days, Monday first, with only the given days on.</summary>
         /// <summary>The first Monday to Friday, from today, on which that time is still ahead.</summary>
         private static long NextWeekday(TimeSpan time)
         {
@@ -32,6 +31,7 @@ namespace HealthBattery.Tests
             return At(day.Add(time));
         }
 
+        /// <summary>The stored days, Monday first, with only the given days on.</summary>
         private static ObservableCollection<bool> Only(params DateTime[] days)
         {
             var flags = new ObservableCollection<bool>(Enumerable.Repeat(false, 7));
